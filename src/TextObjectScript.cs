@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using SmartLocalization.Components;
 
 /// <summary>
 /// RequireComponent makes Unity add Localizer when this is attached, and blocks removing it.
