@@ -64,6 +64,7 @@ namespace UnityEngine {
 		public Color textColor;
 	}
 
+	[System.Serializable]
 	public class GUIStyle {
 		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();

@@ -443,6 +443,7 @@ namespace UnityEngine {
 	}
 
 	// Hermite curve through its keys; clamped to the first and last key outside them.
+	[System.Serializable]
 	public class AnimationCurve {
 		Keyframe[] keys;
 
