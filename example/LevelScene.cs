@@ -12,6 +12,7 @@ public class LevelScene {
 	public LevelCollection collection;
 	public InGameButtons inGameButtons;
 	public InGameCompletedMenu completedMenu;
+	public InGamePauzedMenu pauzedMenu;
 	public InputDevice gamepad;
 
 	public static readonly string[] sounds = {
@@ -72,14 +73,18 @@ public class LevelScene {
 		AchievementManager achievements = new GameObject("AchievementManager").AddComponent<AchievementManager>();
 		achievements.levelManager = levelManager;
 
+		// The buttons come before the menus they open, so a cancel that resumes from the pause
+		// menu reaches the pause button's toggle first.
+		inGameButtons = new GameObject("InGameButtons").AddComponent<InGameButtons>();
+		inGameButtons.pauzeButton = Child(inGameButtons.gameObject, "Pauze").AddComponent<UIButton>();
+		inGameButtons.restartButton = Child(inGameButtons.gameObject, "Restart").AddComponent<UIButton>();
 		completedMenu = CreateCompletedMenu();
 		completedMenu.backgroundCamera = backgroundCamera;
-		inGameButtons = new GameObject("InGameButtons").AddComponent<InGameButtons>();
-		inGameButtons.pauzeButton = new GameObject("Pauze").AddComponent<UIButton>();
-		inGameButtons.restartButton = new GameObject("Restart").AddComponent<UIButton>();
-		inGameButtons.pauzeButton.transform.parent = inGameButtons.transform;
-		inGameButtons.restartButton.transform.parent = inGameButtons.transform;
+		pauzedMenu = CreatePauzedMenu();
+		pauzedMenu.backgroundCamera = backgroundCamera;
 		inGameButtons.inGameCompletedMenu = completedMenu;
+		inGameButtons.inGamePauzedMenu = pauzedMenu;
+		pauzedMenu.inGameButtons = inGameButtons;
 		inGameButtons.backgroundCamera = backgroundCamera;
 		completedMenu.inGameButtons = inGameButtons;
 		levelManager.inGameButtons = inGameButtons;
@@ -132,24 +137,8 @@ public class LevelScene {
 	}
 
 	static InGameCompletedMenu CreateCompletedMenu() {
-		GameObject item = Engine.CreatePrefab("Item");
-		item.AddComponent<UILabel>();
-		item.AddComponent<UIButton>();
-		GameObject itemBackground = new GameObject("Background");
-		itemBackground.transform.parent = item.transform;
-		itemBackground.AddComponent<UISprite>();
-		GameObject itemImage = new GameObject("Image");
-		itemImage.transform.parent = item.transform;
-		itemImage.AddComponent<UISprite>();
-
-		GameObject go = new GameObject("InGameCompletedMenu");
-		go.SetActive(false);
-		InGameCompletedMenu menu = go.AddComponent<InGameCompletedMenu>();
-		menu.itemButtonPrefab = item;
-		menu.mainButton = Child(go, "Main Button");
-		menu.mainButton.AddComponent<UILabel>();
-		menu.outerWheel = Child(go, "Outer Wheel").transform;
-		menu.innerWheel = Child(go, "Inner Wheel").transform;
+		InGameCompletedMenu menu = CreateRotatingMenu<InGameCompletedMenu>("InGameCompletedMenu");
+		GameObject go = menu.gameObject;
 		menu.numberLabel = Child(go, "Number").AddComponent<UILabel>();
 		menu.titleLabel = Child(go, "Title").AddComponent<UILabel>();
 		menu.captionLabel = Child(go, "Caption").AddComponent<UILabel>();
@@ -159,6 +148,43 @@ public class LevelScene {
 		menu.silverTimeLabel = Child(go, "Silver Time").AddComponent<UILabel>();
 		menu.bronzeTimeLabel = Child(go, "Bronze Time").AddComponent<UILabel>();
 		menu.awardSprite = Child(go, "Award").AddComponent<UISprite>();
+		return menu;
+	}
+
+	static InGamePauzedMenu CreatePauzedMenu() {
+		InGamePauzedMenu menu = CreateRotatingMenu<InGamePauzedMenu>("InGamePauzedMenu");
+		GameObject go = menu.gameObject;
+		go.tag = "pauzeMenu";
+		menu.numberLabel = Child(go, "Number").AddComponent<UILabel>();
+		menu.titleLabel = Child(go, "Title").AddComponent<UILabel>();
+		menu.captionLabel = Child(go, "Caption").AddComponent<UILabel>();
+		menu.currentTimeLabel = Child(go, "Current Time").AddComponent<UILabel>();
+		menu.goldTimeLabel = Child(go, "Gold Time").AddComponent<UILabel>();
+		menu.silverTimeLabel = Child(go, "Silver Time").AddComponent<UILabel>();
+		menu.bronzeTimeLabel = Child(go, "Bronze Time").AddComponent<UILabel>();
+		return menu;
+	}
+
+	/// <summary>
+	/// An inactive rotating menu with its item prefab (label, button, background and image
+	/// sprites), main button and wheels.
+	/// </summary>
+	public static T CreateRotatingMenu<T>(string name) where T : RotatingMenu {
+		GameObject item = Engine.CreatePrefab("Item");
+		item.AddComponent<UILabel>();
+		item.AddComponent<UIButton>();
+		Child(item, "Background").AddComponent<UISprite>();
+		Child(item, "Image").AddComponent<UISprite>();
+
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T menu = go.AddComponent<T>();
+		menu.itemButtonPrefab = item;
+		menu.mainButton = Child(go, "Main Button");
+		menu.mainButton.AddComponent<UILabel>();
+		menu.mainButton.AddComponent<UIButton>();
+		menu.outerWheel = Child(go, "Outer Wheel").transform;
+		menu.innerWheel = Child(go, "Inner Wheel").transform;
 		return menu;
 	}
 
