@@ -38,7 +38,7 @@ namespace UnityEngine {
 		static int callDepth;
 		static Scene pendingScene;
 		static double fixedAccumulator;
-		static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Expandaball");
+		static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rolling-ball-game");
 
 		/// <summary>Exceptions thrown by game code during messages, coroutines and invokes; they are logged and the frame goes on, as in Unity.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
