@@ -13,6 +13,7 @@ public class LevelScene {
 	public InGameButtons inGameButtons;
 	public InGameCompletedMenu completedMenu;
 	public InGamePauzedMenu pauzedMenu;
+	public SplashMenu splashMenu;
 	public InputDevice gamepad;
 
 	public static readonly string[] sounds = {
@@ -32,10 +33,6 @@ public class LevelScene {
 	}
 
 	void Create(string packName) {
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>().orthographicSize = 10f;
-		camera.AddComponent<CameraShaker>();
 		GameObject background = new GameObject("Background Camera");
 		Camera backgroundCamera = background.AddComponent<Camera>();
 
@@ -78,10 +75,18 @@ public class LevelScene {
 		inGameButtons = new GameObject("InGameButtons").AddComponent<InGameButtons>();
 		inGameButtons.pauzeButton = Child(inGameButtons.gameObject, "Pauze").AddComponent<UIButton>();
 		inGameButtons.restartButton = Child(inGameButtons.gameObject, "Restart").AddComponent<UIButton>();
+		splashMenu = new GameObject("SplashMenu").AddComponent<SplashMenu>();
+		splashMenu.gameObject.SetActive(false);
+		splashMenu.backgroundCamera = backgroundCamera;
+		Child(splashMenu.gameObject, "Button").AddComponent<UIButton>();
+		Child(splashMenu.gameObject, "Texture").AddComponent<UITexture>();
+		levelManager.splashMenu = splashMenu;
 		completedMenu = CreateCompletedMenu();
+		completedMenu.splashMenu = splashMenu;
 		completedMenu.backgroundCamera = backgroundCamera;
 		pauzedMenu = CreatePauzedMenu();
 		pauzedMenu.backgroundCamera = backgroundCamera;
+		pauzedMenu.splashMenu = splashMenu;
 		inGameButtons.inGameCompletedMenu = completedMenu;
 		inGameButtons.inGamePauzedMenu = pauzedMenu;
 		pauzedMenu.inGameButtons = inGameButtons;
@@ -121,6 +126,15 @@ public class LevelScene {
 		script.middleRingSize = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 3f));
 		script.deathParticles = deathParticles;
 		script.deathParticlesList = new GameObject[0];
+
+		// The level brings its own camera, which follows the player.
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.parent = prefab.transform;
+		camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+		camera.AddComponent<Camera>().orthographicSize = 10f;
+		camera.AddComponent<AudioListener>();
+		camera.AddComponent<FollowCam>();
 
 		GameObject end = new GameObject("End");
 		end.transform.parent = prefab.transform;

@@ -76,4 +76,105 @@ public class PlayLevelTests : GameTest {
 		Assert.Equal("Best Time: 2.00", menu.captionLabel.text);
 		Assert.Equal("medal_gold", menu.awardSprite.spriteName);
 	}
+
+	[Fact]
+	public void TorqueFollowsTheSpinRuleAndGrowingIsBlockedWhileStuckAndCappedByATrigger() {
+		LevelScene scene = LevelScene.Build();
+		Run(0.3f);
+		scene.levelManager.LoadLevel(scene.collection[0]);
+		Player player = scene.Player;
+		scene.gamepad.Direction.SetValue(1f, 0f);
+		Engine.Step(0.02f);
+		float first = player.rigidbody.angularVelocity.z;
+		Engine.Step(0.02f);
+		float second = player.rigidbody.angularVelocity.z - first;
+		Assert.True(first < 0f);
+		// Steering against the spin gets the reverse multiplier, with the spin it does not.
+		scene.gamepad.Direction.SetValue(-1f, 0f);
+		Engine.Step(0.02f);
+		float third = player.rigidbody.angularVelocity.z - first - second;
+		Assert.Equal(second, first, 3);
+		Assert.Equal(-player.reverseMultiplier * second, third, 3);
+		scene.gamepad.Direction.SetValue(0f, 0f);
+
+		// Two contacts on opposite sides: stuck, so growing waits until 0.2 s after the last one.
+		Collision pinch = new Collision {
+			collider = scene.levelManager.currentLevelRoot.transform.Find("End").collider,
+			contacts = new ContactPoint[] { new ContactPoint { point = new Vector3(0f, 1f, 0f) }, new ContactPoint { point = new Vector3(0f, -1f, 0f) } }
+		};
+		float scale = player.transform.localScale.x;
+		scene.gamepad.RightStickY.SetValue(1f);
+		for (int i = 0; i < 10; i++) {
+			player.gameObject.SendMessage("OnCollisionStay", pinch);
+			Engine.Step(0.02f);
+		}
+		Assert.Equal(scale, player.transform.localScale.x);
+		Run(0.3f);
+		Assert.True(player.transform.localScale.x > scale);
+		Assert.Equal(1, player.GrowCounter);
+
+		LimitPlayerSizeTrigger limit = new GameObject("Limit").AddComponent<LimitPlayerSizeTrigger>();
+		limit.maxScale = 2f;
+		limit.gameObject.SendMessage("OnTriggerEnter", player.collider);
+		Run(1f);
+		Assert.Equal(2f, player.transform.localScale.x);
+		limit.gameObject.SendMessage("OnTriggerExit", player.collider);
+		Run(1f);
+		Assert.Equal(player.MaxScale, player.transform.localScale.x);
+
+		scene.gamepad.RightStickY.SetValue(-1f);
+		Run(0.1f);
+		scene.gamepad.RightStickY.SetValue(0f);
+		Run(0.1f);
+		scene.gamepad.RightStickY.SetValue(-1f);
+		Run(0.1f);
+		Assert.Equal(1, player.GrowCounter);
+		Assert.Equal(2, player.ShrinkCounter);
+	}
+
+	[Fact]
+	public void DeathRestartsTheLevelAfterTwoSeconds() {
+		LevelScene scene = LevelScene.Build();
+		Run(0.3f);
+		scene.levelManager.LoadLevel(scene.collection[0]);
+		Run(0.1f);
+		GameObject root = scene.levelManager.currentLevelRoot;
+		scene.Player.Die();
+		Run(1.9f);
+		Assert.Same(root, scene.levelManager.currentLevelRoot);
+		Run(0.2f);
+		Assert.NotSame(root, scene.levelManager.currentLevelRoot);
+		Assert.False(scene.Player.Died);
+		Assert.Same(scene.collection[0], scene.levelManager.CurrentLevel);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void CancelSkipsTheWaitAndConfirmOnNextLoadsTheFollowingLevel() {
+		LevelScene scene = LevelScene.Build();
+		Run(0.3f);
+		scene.levelManager.LoadLevel(scene.collection[0]);
+		scene.gamepad.Direction.SetValue(1f, 0f);
+		Run(1f);
+		scene.gamepad.Direction.SetValue(0f, 0f);
+		scene.ReachEnd();
+		Engine.Step(0.02f);
+		Assert.False(scene.inGameButtons.gameObject.activeSelf);
+		scene.gamepad.Action2.SetValue(1f);
+		Engine.Step(0.02f);
+		scene.gamepad.Action2.SetValue(0f);
+		Assert.True(scene.completedMenu.gameObject.activeSelf);
+		Assert.Equal("1.00", scene.completedMenu.currentTimeLabel.text);
+		Run(1.5f);
+		Assert.True(scene.collection[0].Completed);
+
+		Assert.Equal("Next", scene.completedMenu.mainButton.GetComponent<UILabel>().text);
+		scene.gamepad.Action1.SetValue(1f);
+		Run(0.1f);
+		Assert.Same(scene.collection[1], scene.levelManager.CurrentLevel);
+		Assert.False(scene.completedMenu.gameObject.activeSelf);
+		Assert.True(scene.inGameButtons.gameObject.activeSelf);
+		Assert.False(scene.levelManager.IsLevelPauzed);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
