@@ -8,9 +8,9 @@ using Steamworks;
 public class SteamTest : MonoBehaviour
 {
     // Steam app ids of the full game, its free demo and the DLC pack.
-    public const uint mainGameID = 327520;
-    public const uint demoGameID = 327530;
-    public const uint dlcID = 327540;
+    public const uint mainGameID = 1000;
+    public const uint demoGameID = 1001;
+    public const uint dlcID = 1002;
 
     // SteamAPI.Init's answer: false when no Steam client is running.
     public static bool Initialized;

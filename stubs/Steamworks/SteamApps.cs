@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Steamworks {
 	public static class SteamApps {
 		// The game's demo app (the game's SteamTest.demoGameID): what the client launched unless the host says otherwise.
-		const uint DemoAppID = 327530;
+		const uint DemoAppID = 1001;
 
 		internal static uint launchedAppID = DemoAppID;
 		static List<uint> installedDlc = new List<uint>();
