@@ -29,7 +29,7 @@ public class PlayerBounceThingy : MonoBehaviour {
         // before the spring acts.
         if (middle.magnitude > maxDistance) {
             middle = middle.normalized * maxDistance;
-            position = parentpos + middle;
+            position = parentpos - middle;
         }
 
         // Damping: with friction 0.1, each step keeps 90% of the previous velocity.

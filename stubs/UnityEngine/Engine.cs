@@ -207,9 +207,12 @@ namespace UnityEngine {
 			return result;
 		}
 
+		// Objects destroyed in this frame are not found any more, so a level reloaded in the same
+		// frame finds its own new objects rather than the old ones.
 		internal static Object[] FindObjects(Type type, bool firstOnly) {
 			List<Object> result = new List<Object>();
 			foreach (GameObject go in LiveObjects()) {
+				if (Leaving(go)) continue;
 				if (type.IsInstanceOfType(go)) result.Add(go);
 				foreach (Component c in go.components) {
 					if (type.IsInstanceOfType(c)) result.Add(c);
@@ -217,6 +220,17 @@ namespace UnityEngine {
 				if (firstOnly && result.Count > 0) break;
 			}
 			return result.ToArray();
+		}
+
+		static bool Leaving(GameObject go) {
+			foreach (DelayedDestroy d in destroys) {
+				GameObject target = d.target as GameObject;
+				if (target == null || d.dueTime > Time.timeD) continue;
+				for (Transform t = go.transform; t != null; t = t.parent) {
+					if (t.gameObject == target) return true;
+				}
+			}
+			return false;
 		}
 
 		internal static Component AddComponent(GameObject go, Type type) {
