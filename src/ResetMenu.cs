@@ -72,7 +72,7 @@ public class ResetMenu : MonoBehaviour {
 						if (stepCount>=2) 
 			{
 											Debug.Log ("Delete save");
-							PlayerPrefs.DeleteAll ();
+							ResetSave ();
 							Application.LoadLevel ("RestartScene");
 			}
 						Disable (this.gameObject);

@@ -24,15 +24,13 @@ public class SettingsManager : MonoBehaviour {
 	}
 
     void controlQuality() {
-        // m_frameCounter counts frames in the current window of about m_refreshTime seconds, not
-        // frames per second; it is reset once the window elapses.
-        if (m_frameCounter <= targetFrameRate - threshold) { //fps too low
+        if (m_lastFramerate <= targetFrameRate - threshold) { //fps too low
             int qualityLevel = QualitySettings.GetQualityLevel();
             if (qualityLevel >= 2) {
                 // Quality moves in steps of two levels and never goes below zero.
                 QualitySettings.SetQualityLevel(qualityLevel - 2);
             }
-        } else if (m_frameCounter >= targetFrameRate + threshold) { //fps too high
+        } else if (m_lastFramerate >= targetFrameRate + threshold) { //fps too high
             int qualityLevel = QualitySettings.GetQualityLevel();
             if (qualityLevel <= 2) {
                 QualitySettings.SetQualityLevel(qualityLevel + 2);
