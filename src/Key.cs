@@ -17,6 +17,5 @@ public enum Key {
 	Levels,
 	Completed,
 	Uncompleted,
-	BestTime,
-	ControlsSplash
+	BestTime
 }

@@ -59,9 +59,8 @@ public class LocalizeWidget : MonoBehaviour
 		}
 		else
 		{
-			// Only runs when the text is not null, and overwrites it with originalText, which
-			// nothing here assigns.
-			label.text = originalText;
+			// Keeps the text the label had when it was found.
+			originalText = label.text;
 		}
 	}
 

@@ -48,8 +48,7 @@ public class MainMenu : RotatingMenu {
 	//ChangeLanguage 
 	private List<SmartCultureInfo> availableLanguages;
 	/// <summary>
-	/// Starts at 1, so the first press of the language item moves to index 2 when at least three
-	/// languages exist, or wraps to 0.
+	/// The loaded language's index in availableLanguages, taken at each press of the language item.
 	/// </summary>
 	private int languageCounter = 1;
 
@@ -212,11 +211,11 @@ public class MainMenu : RotatingMenu {
 		SmartLocalization.LanguageManager.Instance.ChangeLanguage ("en");
 		label.text = labels[itemButtons[Selection]];
 		Key key = Key.none;
-		// Indexes 2 and 4 are assumed to be the language and reset items, which only holds when
-		// the store item is absent.
-		if (Selection == 2)
+		// The language and reset items are found by their handlers, as the store item shifts the
+		// later indexes.
+		if (handlers[itemButtons[Selection]] == OnLanguage)
 			key = Key.Language;
-		else if (Selection == 4)
+		else if (handlers[itemButtons[Selection]] == OnResetSave)
 			key = Key.none;
 		else
 			key =(Key) System.Enum.Parse (typeof(Key), FormatStringKey (label.text));
@@ -224,7 +223,7 @@ public class MainMenu : RotatingMenu {
 		SmartLocalization.LanguageManager.Instance.ChangeLanguage (skey);
 		string text = string.Empty;
 
-		if (Selection == 4) {
+		if (handlers[itemButtons[Selection]] == OnResetSave) {
 			text = "Reset Times";
 		} else {
 			text = thisLanguageManager.GetTextValue(KeyParser.GetInstance().GetKey(key));
@@ -306,6 +305,7 @@ public class MainMenu : RotatingMenu {
 	private void OnLanguage(GameObject obj){
 		// Cycles through availableLanguages; this throws if none were found in Start, because the
 		// list is then null.
+		languageCounter = availableLanguages.FindIndex(x => x.languageCode == thisLanguageManager.CurrentlyLoadedCulture.languageCode);
 		if (languageCounter < availableLanguages.Count-1)
 		{
 			languageCounter ++;
@@ -325,7 +325,7 @@ public class MainMenu : RotatingMenu {
 			Debug.Log ("Language temp switch en");
 			label.text = labels[itemButtons[Selection]];
 			Key key;
-		if (Selection == 2) {
+		if (handlers[itemButtons[Selection]] == OnLanguage) {
 			key = Key.Language;
 
 		} else {

@@ -86,9 +86,9 @@ public class StringLocalizer : MonoBehaviour
 	//Text gets changed through an event
 	void OnLanguageChanged (LanguageManager thisLanguageManager)
 	{
-		SetStringKey();
 		if (text != null) 
 		{
+			SetStringKey();
 			// Reruns the key match on text, which by now may hold a translation rather than the
 			// key name.
 			text = thisLanguageManager.GetTextValue(KeyParser.GetInstance().GetKey(stringKey));
