@@ -45,13 +45,18 @@ public static class Program {
 		InGameCompletedMenu menu = scene.completedMenu;
 		if (!menu.gameObject.activeSelf) {
 			Console.WriteLine("Level not completed; timer {0:0.00}", LevelTimer.Instance.Elapsed);
-			return 0;
+		} else {
+			Console.WriteLine("Completed: {0} {1}", menu.numberLabel.text, menu.titleLabel.text);
+			Console.WriteLine("Time: {0}", menu.currentTimeLabel.text);
+			Console.WriteLine("Medal: {0}", menu.awardSprite.enabled ? menu.awardSprite.spriteName : "none");
+			Console.WriteLine("Medal limits: gold {0}, silver {1}, bronze {2}", menu.goldTimeLabel.text, menu.silverTimeLabel.text, menu.bronzeTimeLabel.text);
+			Console.WriteLine(menu.captionLabel.text);
 		}
-		Console.WriteLine("Completed: {0} {1}", menu.numberLabel.text, menu.titleLabel.text);
-		Console.WriteLine("Time: {0}", menu.currentTimeLabel.text);
-		Console.WriteLine("Medal: {0}", menu.awardSprite.enabled ? menu.awardSprite.spriteName : "none");
-		Console.WriteLine("Medal limits: gold {0}, silver {1}, bronze {2}", menu.goldTimeLabel.text, menu.silverTimeLabel.text, menu.bronzeTimeLabel.text);
-		Console.WriteLine(menu.captionLabel.text);
+
+		// The run ends as Unity ends one: every object hears that the application quits.
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
+			go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+		}
 		return 0;
 	}
 }
