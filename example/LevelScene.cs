@@ -70,11 +70,6 @@ public class LevelScene {
 		AchievementManager achievements = new GameObject("AchievementManager").AddComponent<AchievementManager>();
 		achievements.levelManager = levelManager;
 
-		// The buttons come before the menus they open, so a cancel that resumes from the pause
-		// menu reaches the pause button's toggle first.
-		inGameButtons = new GameObject("InGameButtons").AddComponent<InGameButtons>();
-		inGameButtons.pauzeButton = Child(inGameButtons.gameObject, "Pauze").AddComponent<UIButton>();
-		inGameButtons.restartButton = Child(inGameButtons.gameObject, "Restart").AddComponent<UIButton>();
 		splashMenu = new GameObject("SplashMenu").AddComponent<SplashMenu>();
 		splashMenu.gameObject.SetActive(false);
 		splashMenu.backgroundCamera = backgroundCamera;
@@ -87,6 +82,9 @@ public class LevelScene {
 		pauzedMenu = CreatePauzedMenu();
 		pauzedMenu.backgroundCamera = backgroundCamera;
 		pauzedMenu.splashMenu = splashMenu;
+		inGameButtons = new GameObject("InGameButtons").AddComponent<InGameButtons>();
+		inGameButtons.pauzeButton = Child(inGameButtons.gameObject, "Pauze").AddComponent<UIButton>();
+		inGameButtons.restartButton = Child(inGameButtons.gameObject, "Restart").AddComponent<UIButton>();
 		inGameButtons.inGameCompletedMenu = completedMenu;
 		inGameButtons.inGamePauzedMenu = pauzedMenu;
 		pauzedMenu.inGameButtons = inGameButtons;

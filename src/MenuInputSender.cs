@@ -56,9 +56,14 @@ public class MenuInputSender : MonoBehaviour {
 
 		foreach (string message in messages) {
 			foreach (GameObject receiver in receivers) {
-				if (receiver != null && receiver.activeInHierarchy) {
-					receiver.SendMessage(message, SendMessageOptions.DontRequireReceiver);
-				}
+				if (receiver == null || !receiver.activeInHierarchy)
+					continue;
+				int active = FindObjectsOfType<MonoBehaviour>().Length;
+				receiver.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+				// A press that opens or closes a menu is used up by it, so a cancel that resumes
+				// from the pause menu does not also reach the pause button.
+				if (FindObjectsOfType<MonoBehaviour>().Length != active)
+					break;
 			}
 		}
 	}

@@ -182,6 +182,7 @@ public class SFXManager : MonoBehaviour
 		foreach(KeyValuePair<string, AudioSource> item in audioSources)
 		{
 			item.Value.Stop();
+			Destroy(item.Value);
 		}
 		audioSources.Clear();
 	}

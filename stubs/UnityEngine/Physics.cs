@@ -73,8 +73,11 @@ namespace UnityEngine {
 			transform.position = position;
 		}
 
+		// A sleeping body stands still until something wakes it.
 		public void Sleep() {
 			sleeping = true;
+			velocity = Vector3.zero;
+			angularVelocity = Vector3.zero;
 		}
 
 		public void WakeUp() {
