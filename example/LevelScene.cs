@@ -14,6 +14,7 @@ public class LevelScene {
 	public InGameCompletedMenu completedMenu;
 	public InGamePauzedMenu pauzedMenu;
 	public SplashMenu splashMenu;
+	public LevelSelectMenu levelSelectMenu;
 	public InputDevice gamepad;
 
 	public static readonly string[] sounds = {
@@ -76,16 +77,22 @@ public class LevelScene {
 		Child(splashMenu.gameObject, "Button").AddComponent<UIButton>();
 		Child(splashMenu.gameObject, "Texture").AddComponent<UITexture>();
 		levelManager.splashMenu = splashMenu;
+		levelSelectMenu = CreateLevelList();
+		levelSelectMenu.splashMenu = splashMenu;
+		levelSelectMenu.backgroundCamera = backgroundCamera;
 		completedMenu = CreateCompletedMenu();
 		completedMenu.splashMenu = splashMenu;
+		completedMenu.levelSelectMenu = levelSelectMenu;
 		completedMenu.backgroundCamera = backgroundCamera;
 		pauzedMenu = CreatePauzedMenu();
 		pauzedMenu.backgroundCamera = backgroundCamera;
 		pauzedMenu.splashMenu = splashMenu;
+		pauzedMenu.levelSelectMenu = levelSelectMenu;
 		inGameButtons = new GameObject("InGameButtons").AddComponent<InGameButtons>();
 		inGameButtons.pauzeButton = Child(inGameButtons.gameObject, "Pauze").AddComponent<UIButton>();
 		inGameButtons.restartButton = Child(inGameButtons.gameObject, "Restart").AddComponent<UIButton>();
 		inGameButtons.inGameCompletedMenu = completedMenu;
+		levelSelectMenu.inGameButtons = inGameButtons;
 		inGameButtons.inGamePauzedMenu = pauzedMenu;
 		pauzedMenu.inGameButtons = inGameButtons;
 		inGameButtons.backgroundCamera = backgroundCamera;
@@ -160,6 +167,32 @@ public class LevelScene {
 		menu.silverTimeLabel = Child(go, "Silver Time").AddComponent<UILabel>();
 		menu.bronzeTimeLabel = Child(go, "Bronze Time").AddComponent<UILabel>();
 		menu.awardSprite = Child(go, "Award").AddComponent<UISprite>();
+		return menu;
+	}
+
+	static LevelSelectMenu CreateLevelList() {
+		GameObject prefab = Engine.CreatePrefab("Level Item");
+		LevelSelectMenuItem item = prefab.AddComponent<LevelSelectMenuItem>();
+		item.mainButton = Child(prefab, "Play").AddComponent<UIButton>();
+		item.mainButton.gameObject.AddComponent<UISprite>();
+		item.backGroundButton = Child(prefab, "Background").AddComponent<UIButton>();
+		item.titleLabel = Child(prefab, "Title").AddComponent<UILabel>();
+		item.numberLabel = Child(prefab, "Number").AddComponent<UILabel>();
+		item.captionLabel = Child(prefab, "Caption").AddComponent<UILabel>();
+		item.awardSprite = Child(prefab, "Award").AddComponent<UISprite>();
+		item.innerWheel = Child(prefab, "Inner Wheel").transform;
+		Child(prefab, "wheel outer").AddComponent<UISprite>();
+
+		GameObject go = new GameObject("LevelSelectMenu");
+		go.SetActive(false);
+		LevelSelectMenu menu = go.AddComponent<LevelSelectMenu>();
+		menu.itemPrefab = item;
+		menu.itemOrigin = Child(go, "Origin").transform;
+		menu.backButton = Child(go, "Back").AddComponent<UIButton>();
+		menu.storeButton = Child(go, "Store").AddComponent<UIButton>();
+		menu.levelSelectUpButton = Child(go, "Up").AddComponent<UIButton>();
+		menu.levelSelectDownButton = Child(go, "Down").AddComponent<UIButton>();
+		menu.lockedSprite = Child(go, "Locked").AddComponent<UISprite>();
 		return menu;
 	}
 

@@ -252,7 +252,7 @@ public class LevelPackMenu : RotatingMenu
 		string item = uncompletedItemSprite;
 		if(levels.IsLocked)
 			item = lockedItemSprite;
-        if (selection == 2 && !SteamTest.Instance.dlcBought)
+        else if (selection == 2 && !SteamTest.Instance.dlcBought)
             item = lockedItemSprite;
         else if (selection == 1 && levels.identifier == LevelCollection.Identifier.Demo)
             item = lockedItemSprite;

@@ -212,7 +212,7 @@ public class LevelSelectMenu : MonoBehaviour
 	/// </summary>
 	void RepositionItems(float t)
 	{		
-		for(int i = -2; i < items.Count; i++)
+		for(int i = 0; i < items.Count; i++)
 		{
 			// Adding items.Count keeps the index non-negative before the modulo, so stepping back
 			// from 0 wraps to the end.
@@ -411,6 +411,7 @@ public class LevelSelectMenu : MonoBehaviour
             RepositionItems(t * direction);
             yield return null;
         }
+        RepositionItems(0f);
     }	
 
 	IEnumerator SlideTowardsRoutine(float index)

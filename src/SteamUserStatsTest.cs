@@ -48,7 +48,7 @@ public class SteamUserStatsTest : MonoBehaviour
     protected Callback<UserStatsUnloaded_t> m_UserStatsUnloaded;
     protected Callback<UserAchievementIconFetched_t> m_UserAchievementIconFetched;
 
-    private CallResult<UserStatsReceived_t> UserStatsReceived;
+    private Callback<UserStatsReceived_t> UserStatsReceived;
     private CallResult<LeaderboardFindResult_t> LeaderboardFindResult;
     private CallResult<LeaderboardScoresDownloaded_t> LeaderboardScoresDownloaded;
     private CallResult<LeaderboardScoreUploaded_t> LeaderboardScoreUploaded;
@@ -616,7 +616,7 @@ public class SteamUserStatsTest : MonoBehaviour
 
         if (UserStatsReceived == null)
         {
-            UserStatsReceived = CallResult<UserStatsReceived_t>.Create(OnUserStatsReceived);
+            UserStatsReceived = Callback<UserStatsReceived_t>.Create(OnUserStatsReceived);
         }
 
         if (LeaderboardFindResult == null)
@@ -1796,8 +1796,8 @@ public class SteamUserStatsTest : MonoBehaviour
     }
 
     /// <summary>
-    /// This one-argument form exists so OnUserStatsStored can replay a load without an IO-failure
-    /// flag; it repeats the CallResult handler above step for step.
+    /// This one-argument form is the Callback through which Steam answers RequestCurrentStats, and
+    /// OnUserStatsStored replays a load through it; it repeats the handler above step for step.
     /// </summary>
     private void OnUserStatsReceived(UserStatsReceived_t pCallBack)
     {

@@ -43,18 +43,8 @@ public class PauseTests : GameTest {
 
 	[Fact]
 	public void TheMenuRestartsOnConfirmOrR_LoadsTheNextLevelAndAfterTheLastOpensTheLevelList() {
-		LevelScene scene = null;
-		LevelSelectMenu list = null;
-		Engine.Build(() => {
-			scene = LevelScene.Build();
-			// LevelSelectMenu.RepositionItems needs four levels or more.
-			for (int i = 3; i <= 4; i++) {
-				scene.collection.levels.Add(new LevelInfo { number = "" + i, name = "Roll " + i, prefab = scene.collection[0].prefab });
-			}
-			list = CreateLevelList();
-			list.inGameButtons = scene.inGameButtons;
-			scene.pauzedMenu.levelSelectMenu = list;
-		});
+		LevelScene scene = LevelScene.Build();
+		LevelSelectMenu list = scene.levelSelectMenu;
 		Run(0.3f);
 		LevelManager levels = scene.levelManager;
 		levels.LoadLevel(scene.collection[0]);
@@ -87,7 +77,7 @@ public class PauseTests : GameTest {
 		Assert.False(levels.IsLevelPauzed);
 		Assert.True(scene.Player.enabled);
 
-		levels.LoadLevel(scene.collection[3]);
+		levels.LoadLevel(scene.collection[1]);
 		Pause(scene);
 		Press(scene.gamepad.Direction, -1f);
 		Press(scene.gamepad.Action1);
@@ -146,35 +136,5 @@ public class PauseTests : GameTest {
 		Run(0.1f);
 		stick.SetValue(0f, 0f);
 		Run(0.1f);
-	}
-
-	static T Add<T>(GameObject parent, string name) where T : Component {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
-	}
-
-	static LevelSelectMenu CreateLevelList() {
-		GameObject prefab = Engine.CreatePrefab("Item");
-		LevelSelectMenuItem item = prefab.AddComponent<LevelSelectMenuItem>();
-		item.mainButton = Add<UIButton>(prefab, "Play");
-		item.mainButton.gameObject.AddComponent<UISprite>();
-		item.backGroundButton = Add<UIButton>(prefab, "Focus");
-		item.titleLabel = Add<UILabel>(prefab, "Title");
-		item.numberLabel = Add<UILabel>(prefab, "Number");
-		item.captionLabel = Add<UILabel>(prefab, "Caption");
-		item.awardSprite = Add<UISprite>(prefab, "Award");
-		item.innerWheel = prefab.transform;
-		GameObject go = new GameObject("LevelSelectMenu");
-		go.SetActive(false);
-		LevelSelectMenu menu = go.AddComponent<LevelSelectMenu>();
-		menu.itemPrefab = item;
-		menu.itemOrigin = go.transform;
-		menu.backButton = Add<UIButton>(go, "Back");
-		menu.storeButton = Add<UIButton>(go, "Store");
-		menu.levelSelectUpButton = Add<UIButton>(go, "Up");
-		menu.levelSelectDownButton = Add<UIButton>(go, "Down");
-		menu.lockedSprite = Add<UISprite>(go, "Locked");
-		return menu;
 	}
 }

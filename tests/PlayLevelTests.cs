@@ -171,10 +171,22 @@ public class PlayLevelTests : GameTest {
 		Assert.Equal("Next", scene.completedMenu.mainButton.GetComponent<UILabel>().text);
 		scene.gamepad.Action1.SetValue(1f);
 		Run(0.1f);
+		scene.gamepad.Action1.SetValue(0f);
 		Assert.Same(scene.collection[1], scene.levelManager.CurrentLevel);
 		Assert.False(scene.completedMenu.gameObject.activeSelf);
 		Assert.True(scene.inGameButtons.gameObject.activeSelf);
 		Assert.False(scene.levelManager.IsLevelPauzed);
+
+		// Next after the collection's last level opens the level list at that level.
+		scene.levelManager.mainContent = scene.pack;
+		scene.ReachEnd();
+		Run(1.1f);
+		scene.gamepad.Action1.SetValue(1f);
+		Run(0.1f);
+		Assert.True(scene.levelSelectMenu.gameObject.activeSelf);
+		Assert.Equal(1, scene.levelSelectMenu.Selection);
+		Assert.False(scene.completedMenu.gameObject.activeSelf);
+		Assert.False(scene.inGameButtons.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
