@@ -286,8 +286,7 @@ public class MenuFlowTests : GameTest {
 		Assert.False(s.main.gameObject.activeSelf);
 		Assert.Equal("controls_splash_en", s.splash.GetComponentInChildren<UITexture>().mainTexture.name);
 		Run(0.1f);
-		Engine.PressKey(KeyCode.Return);
-		Run(0.1f);
+		s.Press(s.level.gamepad.Action1);
 		Assert.False(s.splash.gameObject.activeSelf);
 		Assert.True(s.main.gameObject.activeSelf);
 

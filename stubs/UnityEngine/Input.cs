@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input: a keyboard, touch screen and gyroscope whose state the host sets through Engine; each frame reads a snapshot taken at its start.
+// Stand-in for UnityEngine's Input: a keyboard (the gamepad's buttons too), touch screen and gyroscope whose state the host sets through Engine; each frame reads a snapshot taken at its start.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -12,7 +12,10 @@ namespace UnityEngine {
 		R = 114,
 		W = 119,
 		KeypadEnter = 271,
-		UpArrow = 273
+		UpArrow = 273,
+		JoystickButton0 = 330,
+		JoystickButton1 = 331,
+		JoystickButton3 = 333
 	}
 
 	public enum TouchPhase {
@@ -95,6 +98,11 @@ namespace UnityEngine {
 		internal static void BeginFrame() {
 			lastFrameKeys = frameKeys;
 			frameKeys = new HashSet<KeyCode>(deviceKeys);
+			// The gamepad's buttons are keys to Unity as well.
+			InControl.InputDevice gamepad = InControl.InputManager.ActiveDevice;
+			if (gamepad.Action1.IsPressed) frameKeys.Add(KeyCode.JoystickButton0);
+			if (gamepad.Action2.IsPressed) frameKeys.Add(KeyCode.JoystickButton1);
+			if (gamepad.Action4.IsPressed) frameKeys.Add(KeyCode.JoystickButton3);
 
 			List<Touch> list = new List<Touch>();
 			foreach (Finger f in fingers.ToArray()) {
