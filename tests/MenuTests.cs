@@ -19,7 +19,6 @@ public class MenuScene {
 	public LevelSelectMenu selectMenu;
 	public StoreMenu storeMenu;
 	public SplashMenu splashMenu;
-	public LevelSelectMenuItem itemPrefab;
 
 	public static MenuScene Build() {
 		MenuScene s = new MenuScene();
@@ -66,12 +65,8 @@ public class MenuScene {
 		mainMenu = Menu<MainMenu>("MainMenu");
 		packMenu = Menu<LevelPackMenu>("LevelPackMenu");
 		groupMenu = Menu<LevelGroupMenu>("LevelGroupMenu");
-		splashMenu = Child<SplashMenu>(null, "SplashMenu");
-		Child<UIButton>(splashMenu, "Button");
-		Child<UITexture>(splashMenu, "Texture");
-		splashMenu.backgroundCamera = background;
+		splashMenu = level.splashMenu;
 		splashMenu.mainMenu = mainMenu;
-		manager.splashMenu = splashMenu;
 
 		storeMenu = Child<StoreMenu>(null, "StoreMenu");
 		storeMenu.title = Child<UILabel>(storeMenu, "Title");
@@ -80,28 +75,7 @@ public class MenuScene {
 		storeMenu.backButton = Child<UIButton>(storeMenu, "Back");
 		storeMenu.background = Child<UITexture>(storeMenu, "Background");
 
-		selectMenu = Child<LevelSelectMenu>(null, "LevelSelectMenu");
-		selectMenu.backButton = Child<UIButton>(selectMenu, "Back");
-		selectMenu.levelSelectUpButton = Child<UIButton>(selectMenu, "Up");
-		selectMenu.levelSelectDownButton = Child<UIButton>(selectMenu, "Down");
-		selectMenu.storeButton = Child<UIButton>(selectMenu, "Store");
-		selectMenu.lockedSprite = Child<UISprite>(selectMenu, "Locked");
-		selectMenu.itemOrigin = Child<Transform>(selectMenu, "Origin");
-		selectMenu.inGameButtons = level.inGameButtons;
-		selectMenu.splashMenu = splashMenu;
-		selectMenu.backgroundCamera = background;
-		GameObject item = Engine.CreatePrefab("LevelItem");
-		itemPrefab = item.AddComponent<LevelSelectMenuItem>();
-		itemPrefab.mainButton = Child<UIButton>(itemPrefab, "Play");
-		Child<UISprite>(itemPrefab.mainButton, "Sprite");
-		itemPrefab.backGroundButton = Child<UIButton>(itemPrefab, "Background");
-		itemPrefab.titleLabel = Child<UILabel>(itemPrefab, "Title");
-		itemPrefab.numberLabel = Child<UILabel>(itemPrefab, "Number");
-		itemPrefab.captionLabel = Child<UILabel>(itemPrefab, "Caption");
-		itemPrefab.awardSprite = Child<UISprite>(itemPrefab, "Award");
-		itemPrefab.innerWheel = Child<Transform>(itemPrefab, "Inner");
-		Child<UISprite>(itemPrefab, "wheel outer");
-		selectMenu.itemPrefab = itemPrefab;
+		selectMenu = level.levelSelectMenu;
 
 		foreach (MonoBehaviour menu in new MonoBehaviour[] { level.inGameButtons, packMenu, groupMenu, selectMenu, storeMenu, splashMenu }) {
 			menu.gameObject.SetActive(false);
