@@ -65,11 +65,8 @@ public class MenuFlow {
 		info.dragPanel = Child<UIDraggablePanel>(info, "Panel");
 		main.infoMenu = info;
 
-		splash = Child<SplashMenu>(null, "SplashMenu");
-		Child<UIButton>(splash, "Button");
-		Child<UITexture>(splash, "Texture");
+		splash = level.splashMenu;
 		splash.mainMenu = main;
-		splash.backgroundCamera = manager.backgroundCamera;
 		main.splashMenu = splash;
 
 		store = Child<StoreMenu>(null, "StoreMenu");
