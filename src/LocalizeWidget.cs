@@ -80,7 +80,7 @@ public class LocalizeWidget : MonoBehaviour
 		if (thisLanguageManager.CurrentlyLoadedCulture.languageCode != "en")
 		{
 			// Switches to English temporarily so the label text can be matched against English key
-			// names; activeLanguage restores it only when a match is found.
+			// names; activeLanguage restores it whether or not a match is found.
 			LanguageManager.Instance.ChangeLanguage("en");
 		}
 
@@ -99,6 +99,7 @@ public class LocalizeWidget : MonoBehaviour
 				return;
 			}
 		}
+		LanguageManager.Instance.ChangeLanguage(activeLanguage);
 		return;
 	}
 
@@ -151,7 +152,7 @@ public class LocalizeWidget : MonoBehaviour
 
 	void OnLanguageChanged (LanguageManager thisLanguageManager)
 	{
-		if (label != null && enabled)
+		if (label != null && enabled && stringKey != Key.none && stringKey != Key.DoNotTranslate)
 		{
 			UpdateString();
 		}

@@ -78,13 +78,13 @@ public class MainMenu : RotatingMenu {
 
 		labels = new Dictionary<GameObject, string>();
 		handlers = new Dictionary<GameObject, UIEventListener.VoidDelegate>();
-		// Applies the device language when it is supported; otherwise the manager keeps its
-		// current culture.
+		// Applies the device language when it is supported and no language is kept; otherwise the
+		// manager keeps its current culture.
 		thisLanguageManager = LanguageManager.Instance;
 
 		//save current devices language 
 		SmartCultureInfo currentLanguage = thisLanguageManager.GetSupportedSystemLanguage ();
-		if ( currentLanguage != null ) thisLanguageManager.ChangeLanguage (currentLanguage);
+		if ( currentLanguage != null && !PlayerPrefs.HasKey("Language") ) thisLanguageManager.ChangeLanguage (currentLanguage);
 
 		//get all available languages 
 		if (thisLanguageManager.NumberOfSupportedLanguages > 0) {

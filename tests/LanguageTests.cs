@@ -12,7 +12,8 @@ public class LanguageTests : GameTest {
 		KeyParser parser = null;
 		StringLocalizer strings = null;
 		TextMesh mesh = null;
-		UILabel label = null;
+		UILabel label = null, play = null, trial = null;
+		GameObject panel = null;
 		Engine.Build(() => {
 			parser = new GameObject("KeyParser").AddComponent<KeyParser>();
 			strings = new GameObject("Strings").AddComponent<StringLocalizer>();
@@ -22,6 +23,10 @@ public class LanguageTests : GameTest {
 			label = new GameObject("Widget").AddComponent<UILabel>();
 			label.text = "Reset Times";
 			label.gameObject.AddComponent<LocalizeWidget>();
+			panel = new GameObject("Panel");
+			play = PanelLabel(panel, "Play");
+			trial = PanelLabel(panel, "[ffffff]Trial\nPack");
+			panel.SetActive(false);
 		});
 		Run(0.1f);
 		Assert.Equal("Reset Times", label.text);
@@ -42,6 +47,14 @@ public class LanguageTests : GameTest {
 		Assert.Equal("Tijden wissen", label.text);
 		Assert.Equal("nl", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
 
+		// A panel shown in Dutch translates its key label, keeps its exception label and the language.
+		panel.SetActive(true);
+		Run(0.1f);
+		Assert.Equal("nl", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
+		Assert.Equal("Spelen", play.text);
+		Assert.Equal("[ffffff]Trial\nPack", trial.text);
+		Assert.Equal("Tijden wissen", label.text);
+
 		// Quitting disables the KeyParser, which keeps the language for the next run.
 		parser.gameObject.SetActive(false);
 		Engine.Reset();
@@ -51,6 +64,14 @@ public class LanguageTests : GameTest {
 		Assert.Equal("nl", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
 		Assert.Equal("Volgende", LanguageManager.Instance.GetTextValue(KeyParser.GetInstance().GetKey(Key.Next)));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	static UILabel PanelLabel(GameObject panel, string text) {
+		UILabel label = new GameObject(text).AddComponent<UILabel>();
+		label.transform.parent = panel.transform;
+		label.text = text;
+		label.gameObject.AddComponent<LocalizeWidget>();
+		return label;
 	}
 
 	[Fact]

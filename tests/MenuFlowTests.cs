@@ -17,11 +17,10 @@ public class MenuFlow {
 	public ControlScheme[] schemes;
 
 	/// <summary>
-	/// Builds the scene on a device whose language the game does not ship, so the main menu keeps
-	/// the loaded language.
+	/// Builds the scene on an English (en-US) device.
 	/// </summary>
 	public static MenuFlow Build(bool locked) {
-		System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
+		System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
 		MenuFlow s = new MenuFlow();
 		Engine.Build(() => s.Create(locked));
 		return s;

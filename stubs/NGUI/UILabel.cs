@@ -1,4 +1,9 @@
-// Stand-in for NGUI's UILabel: keeps the text a caller sets; draws nothing.
+// Stand-in for NGUI's UILabel: keeps the text a caller sets, an empty text for none; draws nothing.
 public class UILabel : UIWidget {
-	public string text;
+	string mText = string.Empty;
+
+	public string text {
+		get { return mText; }
+		set { mText = value ?? string.Empty; }
+	}
 }
