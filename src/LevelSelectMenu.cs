@@ -239,7 +239,7 @@ public class LevelSelectMenu : MonoBehaviour
 			selection = (value + items.Count) % items.Count;
 	
 			Preview();
-			SlideRoutine(selection);
+			RepositionItems(0f);
 			
 
 			items[selection].Focus();	

@@ -77,6 +77,7 @@ public class StoreMenu : MonoBehaviour
 		NGUITools.SetActive(gameObject, true);
 		levels = pack.levelcollections[0];
 		buying = false;
+		type = pack != LevelManager.Instance.mainContent;
 
 		title.text = pack.title;
 		CheckStore(pack);
@@ -112,6 +113,7 @@ public class StoreMenu : MonoBehaviour
 		{
 			type = true;
 		}
+		title.text = pack.title;
 
 		if(pack.storeSplash!= null)
 		{
@@ -139,7 +141,7 @@ public class StoreMenu : MonoBehaviour
 	{
 		GameStore store = GameStore.Instance;
 
-		if(store.CanPurchase() || Application.isEditor)
+		if(store.CanPurchase() || Application.isEditor || SteamTest.Initialized)
 		{
 
 			if(SteamTest.Initialized == true)

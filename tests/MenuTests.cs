@@ -295,12 +295,15 @@ public class MenuTests : GameTest {
 		Assert.False(s.selectMenu.lockedSprite.enabled);
 		Assert.Same(tutorials[0], s.level.levelManager.CurrentLevel);
 
-		// Up from the first level wraps to the last; down steps back, each previewing its level.
+		// Up from the first level wraps to the last; down steps on, each previewing its level.
 		Press(v => s.level.gamepad.Direction.SetValue(0f, v));
 		Assert.Equal(3, s.selectMenu.Selection);
 		Assert.Same(tutorials[3], s.level.levelManager.CurrentLevel);
 		Assert.Equal(1f, items[0].transform.localScale.x, 3);
-		Press(v => s.level.gamepad.Direction.SetValue(0f, -v));
+		// A clicked level is brought into the focus slot.
+		items[0].backGroundButton.gameObject.SendMessage("OnClick");
+		Assert.Equal(0, s.selectMenu.Selection);
+		Assert.Equal(new Vector3(0f, 0f, 0f), items[0].transform.localPosition);
 		Press(v => s.level.gamepad.Direction.SetValue(0f, -v));
 		Assert.Equal(1, s.selectMenu.Selection);
 		Assert.Same(tutorials[1], s.level.levelManager.CurrentLevel);

@@ -210,32 +210,40 @@ public class SteamTests : GameTest {
 	public void StorePurchaseOpensSteamsOverlayForTheGameOrTheDlcAndBuysNothing() {
 		MenuScene s = MenuScene.Build();
 		Run(0.1f);
-		s.packMenu.Enable();
+		// The level list's store for a locked DLC collection: the DLC's title and store page.
+		s.storeMenu.Enable(s.collections[7]);
+		Run(0.1f);
+		Assert.Equal("Irresistible", s.storeMenu.title.text);
+		Assert.True(s.storeMenu.purchaseButton.isEnabled);
+		s.storeMenu.purchaseButton.gameObject.SendMessage("OnClick");
+		Assert.Equal(SteamTest.dlcID, SteamFriends.storeOverlayAppID);
+		Assert.False(SteamTest.Instance.dlcBought);
+
+		// Back to the packs; the main game's store shows its own title and page.
+		s.storeMenu.gameObject.SendMessage("OnCancel");
 		Run(0.1f);
 		s.packMenu.gameObject.SendMessage("OnNext");
 		s.packMenu.gameObject.SendMessage("OnConfirm");
 		Run(0.1f);
 		Assert.True(s.storeMenu.gameObject.activeSelf);
-		s.level.gamepad.Action1.SetValue(1f);
-		Run(0.1f);
+		Assert.Equal("Full Game", s.storeMenu.title.text);
+		s.storeMenu.purchaseButton.gameObject.SendMessage("OnClick");
 		Assert.Equal(SteamTest.mainGameID, SteamFriends.storeOverlayAppID);
 		s.storeMenu.Enable(2, s.dlc);
-		s.storeMenu.purchaseButton.gameObject.SendMessage("OnClick");
+		Assert.Equal("Irresistible", s.storeMenu.title.text);
+		s.level.gamepad.Action1.SetValue(1f);
+		Run(0.1f);
 		Assert.Equal(SteamTest.dlcID, SteamFriends.storeOverlayAppID);
-		Assert.False(SteamTest.Instance.dlcBought);
 		Assert.True(s.main.IsLocked);
-
-		// The main menu's store item: with no platform store the purchase button is off.
-		s.storeMenu.Enable(s.main);
-		Assert.Equal("Full Game", s.storeMenu.title.text);
-		Assert.False(s.storeMenu.purchaseButton.isEnabled);
+		Assert.True(s.dlc.IsLocked);
 		GameStore store = GameStore.Instance;
 		Assert.False(store.CanPurchase());
 		Assert.Equal("contentpack_dlc", store.GetProductID(s.dlc));
 		Assert.Throws<System.Exception>(() => store.PurchaseProduct("contentpack_main"));
 		Assert.Empty(Engine.Exceptions);
 
-		// Without a Steam client the demo answer stands and no overlay opens.
+		// Without a Steam client the demo answer stands; with no platform store the main menu's
+		// store item shows the purchase button off, and a click does nothing.
 		Engine.Reset();
 		SteamAPI.clientRunning = false;
 		SteamFriends.storeOverlayAppID = 0;
@@ -243,10 +251,11 @@ public class SteamTests : GameTest {
 		Run(0.1f);
 		Assert.False(SteamTest.Initialized);
 		Assert.True(s.main.IsLocked);
-		s.storeMenu.Enable(1, s.main);
+		s.storeMenu.Enable(s.main);
 		Run(0.1f);
+		Assert.False(s.storeMenu.purchaseButton.isEnabled);
 		s.storeMenu.purchaseButton.gameObject.SendMessage("OnClick");
 		Assert.Equal(0u, SteamFriends.storeOverlayAppID);
-		Assert.True(s.storeMenu.buying);
+		Assert.False(s.storeMenu.buying);
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIEventListener: calls onClick and onPress when its GameObject gets the OnClick and OnPress messages.
+// Stand-in for NGUI's UIEventListener: calls onClick and onPress when its GameObject gets the OnClick and OnPress messages; a disabled UIButton gets no click.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour {
@@ -15,6 +15,8 @@ public class UIEventListener : MonoBehaviour {
 	}
 
 	void OnClick() {
+		UIButton button = GetComponent<UIButton>();
+		if (button != null && !button.isEnabled) return;
 		if (onClick != null) onClick(gameObject);
 	}
 
