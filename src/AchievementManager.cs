@@ -130,8 +130,8 @@ public class AchievementManager : MonoBehaviour
             if (steamUserStats.uploadStatus == 0)
             {
                 Debug.Log("Posting to leaderboard: " + number + ". " + levelInfo.name.ToString());
-                // Best time is multiplied by 100, so 12.34 is posted as 1234.
-                steamUserStats.PrepPostToLeaderboard(number + ". " + (levelInfo.name).ToString(), levelInfo.BestTime * 100);
+                // Best time is multiplied by 100 and rounded, so 12.34 is posted as 1234.
+                steamUserStats.PrepPostToLeaderboard(number + ". " + (levelInfo.name).ToString(), Mathf.Round(levelInfo.BestTime * 100));
             }
 
             if (steamUserStats.uploadStatus == 1)
@@ -170,7 +170,7 @@ public class AchievementManager : MonoBehaviour
             if (steamUserStats.uploadStatus == 0)
             {
                 Debug.Log("Posting to leaderboard: " + number + ". " + lastCompletedLevel.name.ToString());
-                steamUserStats.PrepPostToLeaderboard(number + ". " + lastCompletedLevel.name.ToString(), lastCompletedLevel.BestTime * 100);
+                steamUserStats.PrepPostToLeaderboard(number + ". " + lastCompletedLevel.name.ToString(), Mathf.Round(lastCompletedLevel.BestTime * 100));
             }
 
             if (steamUserStats.uploadStatus == 1)

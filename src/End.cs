@@ -60,18 +60,17 @@ public class End : MonoBehaviour
     {
 		if (ControllerInputMapper.GetCancelButton())
 		{
-            // Pressing cancel after the end was invoked skips the one second delay and completes
-            // the level at once.
+            // Pressing cancel while the end is still waiting skips the one second delay and
+            // completes the level at once, once per press.
             count++;
 
-			if (didInvokeEnd && count == 1)
+			if (didInvokeEnd && count == 1 && LevelManager.Instance.IsInvoking("CompleteLevel"))
 			{
 				LevelManager.Instance.CancelInvoke();
 				LevelManager.Instance.CompleteLevel();
-                count = 0;
 			}
-            else count = 0;
         }
+        else count = 0;
     }
 
 	void OnCollisionEnter(Collision collision) {

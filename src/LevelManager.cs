@@ -485,9 +485,9 @@ public class LevelManager : MonoBehaviour
     private void TryUploadTimeToLeaderboards(LevelInfo currentLevel) {
         if(currentLevel.hasLeaderboards){
             string leaderboardKey = string.Format("iO.level{0}", currentLevel.number);
-            // Time scales differ per service: hundredths here (12.345 s -> 1234, truncated),
-            // rounded milliseconds below (12.345 s -> 12345).
-            iO.Social.SubmitLeaderboardScore((long)(currentLevel.BestTime * 100d), leaderboardKey);
+            // Time scales differ per service: rounded hundredths here (12.344 s -> 1234),
+            // rounded milliseconds below (12.344 s -> 12344).
+            iO.Social.SubmitLeaderboardScore((long)Mathf.Round(currentLevel.BestTime * 100), leaderboardKey);
             GooglePlayMaster.PostTimeToLeaderboard(System.Convert.ToInt16(currentLevel.number), (long)Mathf.Round(currentLevel.BestTime*1000));
         }
     }

@@ -7,14 +7,11 @@ public class Motor : MonoBehaviour
 
 	public float speed = 1f;
 
-	void Awake() 
-    {
-		if(SFXManager.Instance != null)
-			SFXManager.Instance.PlaySound("Rotor");
-    }
-
 	void Update () 
     {
+		// The rotor loop plays while a motor runs; PlaySound leaves a playing loop alone.
+		if(SFXManager.Instance != null)
+			SFXManager.Instance.PlaySound("Rotor");
 		// speed is in degrees per second around the axis, in the chosen space.
 		transform.Rotate (axis, speed * Time.deltaTime, space);
 	}

@@ -117,7 +117,7 @@ public class MusicManager : MonoBehaviour
 		}
 		else
 		{
-			currentTrack = playlist[selectedTrack].ToString();
+			currentTrack = playlist[selectedTrack].name;
 			Play(playlist[selectedTrack]);
 			Invoke ("PlayNextTrack", playlist[selectedTrack].length - 1);
 			// Advances after scheduling, so the next PlayNextTrack plays the following track and

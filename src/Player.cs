@@ -565,10 +565,11 @@ public class Player : MonoBehaviour {
 
     void LimitGrowth() {
         Vector3 scale = transform.localScale;
-        // Caps growth at the temporary limit; Start sets it to MaxScale.
+        // Caps growth, and the mass with it, at the temporary limit; Start sets it to MaxScale.
         if (scale.x > tmpScaleLimit) {
             scale.x = scale.z = tmpScaleLimit;
             transform.localScale = scale;
+            rigidbody.mass = Mathf.Pow(scale.x, this.massExponent);
         }
     }
 

@@ -54,8 +54,11 @@ public class AudioTests : GameTest {
 		Assert.Matches(@"^T1:0\.[1-5] T2:0\.[1-6]$", Audible(music));
 		Run(0.6f);
 		Assert.Equal("T2:0.7", Audible(music));
+		// The next track is the one already playing: it goes on, under its name.
+		music.Play(music.musicCollection.sounds[0].clip);
 		Run(4f);
 		Assert.Equal("T0:0.5", Audible(music));
+		Assert.Equal("T0", music.currentTrack);
 		AudioClip title = music.musicCollection.titleMusic.clip;
 		music.Play(title);
 		Run(1.1f);

@@ -327,8 +327,17 @@ public class EffectsTests : GameTest {
 		Run(1f);
 		Assert.Equal(90f, (motorTransform.rotation.eulerAngles.z - angle + 360f) % 360f, 2);
 		Assert.Equal(10f, platformTransform.position.x, 3);
+		Assert.Single(Playing("Rotor"));
 		Run(1f);
 		Assert.InRange(platformTransform.position.x, 4f, 8f);
+
+		// The restarted level's motor keeps its rotor playing.
+		GameObject root = scene.levelManager.currentLevelRoot;
+		Engine.PressKey(KeyCode.R);
+		Run(0.1f);
+		Engine.ReleaseKey(KeyCode.R);
+		Assert.NotSame(root, scene.levelManager.currentLevelRoot);
+		Assert.Single(Playing("Rotor"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

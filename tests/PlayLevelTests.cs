@@ -118,6 +118,7 @@ public class PlayLevelTests : GameTest {
 		limit.gameObject.SendMessage("OnTriggerEnter", player.collider);
 		Run(1f);
 		Assert.Equal(2f, player.transform.localScale.x);
+		Assert.Equal(Mathf.Pow(2f, player.massExponent), player.rigidbody.mass, 3);
 		limit.gameObject.SendMessage("OnTriggerExit", player.collider);
 		Run(1f);
 		Assert.Equal(player.MaxScale, player.transform.localScale.x);
@@ -160,9 +161,13 @@ public class PlayLevelTests : GameTest {
 		scene.ReachEnd();
 		Engine.Step(0.02f);
 		Assert.False(scene.inGameButtons.gameObject.activeSelf);
+		int completions = 0;
+		scene.levelManager.Completed += () => completions++;
+		// Cancel held over several frames completes the level once.
 		scene.gamepad.Action2.SetValue(1f);
-		Engine.Step(0.02f);
+		Run(0.1f);
 		scene.gamepad.Action2.SetValue(0f);
+		Assert.Equal(1, completions);
 		Assert.True(scene.completedMenu.gameObject.activeSelf);
 		Assert.Equal("1.00", scene.completedMenu.currentTimeLabel.text);
 		Run(1.5f);
@@ -176,6 +181,21 @@ public class PlayLevelTests : GameTest {
 		Assert.False(scene.completedMenu.gameObject.activeSelf);
 		Assert.True(scene.inGameButtons.gameObject.activeSelf);
 		Assert.False(scene.levelManager.IsLevelPauzed);
+
+		// Cancel on the completed menu only opens the level list.
+		scene.ReachEnd();
+		Run(1.1f);
+		scene.gamepad.Action2.SetValue(1f);
+		Run(0.1f);
+		scene.gamepad.Action2.SetValue(0f);
+		Assert.Equal(2, completions);
+		Assert.True(scene.levelSelectMenu.gameObject.activeSelf);
+		Assert.False(scene.completedMenu.gameObject.activeSelf);
+		// Played again, as the level list's play does.
+		scene.levelSelectMenu.gameObject.SetActive(false);
+		scene.levelManager.LoadLevel(scene.collection[1]);
+		scene.inGameButtons.Enable();
+		Run(0.1f);
 
 		// Next after the collection's last level opens the level list at that level.
 		scene.levelManager.mainContent = scene.pack;

@@ -138,10 +138,11 @@ public class SteamTests : GameTest {
 		Assert.Equal(-1, BoardScore("001. " + level.name));
 		MenuScene.Complete(s.collections[2][1], 5f, LevelInfo.AwardType.Silver);
 		Social.reportedScores.Clear();
-		Play(s, level, 12.5f);
-		Assert.Equal(1250, BoardScore("001. " + level.name));
+		// The posted hundredths are the shown time, rounded.
+		Play(s, level, 2.5f);
+		Assert.Equal(250, BoardScore("001. " + level.name));
 		Assert.Equal(2, BoardScore("Number of Games Played"));
-		Assert.Equal(new KeyValuePair<string, long>("GOOGLE_PLAY_LEADERBOARD_LEVEL_1", 12500), Assert.Single(Social.reportedScores));
+		Assert.Equal(new KeyValuePair<string, long>("GOOGLE_PLAY_LEADERBOARD_LEVEL_1", 2500), Assert.Single(Social.reportedScores));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -648,6 +648,10 @@ namespace UnityEngine {
 			invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
 		}
 
+		internal static bool IsInvoking(MonoBehaviour owner, string methodName) {
+			return invokes.Exists(i => ReferenceEquals(i.owner, owner) && i.methodName == methodName);
+		}
+
 		static void RunInvokes() {
 			List<InvokeCall> due = invokes.FindAll(i => i.dueTime <= Time.timeD);
 			due.Sort((a, b) => a.dueTime.CompareTo(b.dueTime));

@@ -14,6 +14,10 @@ namespace UnityEngine {
 			Engine.CancelInvokes(this);
 		}
 
+		public bool IsInvoking(string methodName) {
+			return Engine.IsInvoking(this, methodName);
+		}
+
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			return Engine.StartCoroutine(this, routine);
 		}
