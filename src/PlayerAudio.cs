@@ -16,6 +16,7 @@ public class PlayerAudio : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
+		if (sfx == null) return;
 		Player player = GetComponent<Player>();
 		if (player.ended || player.Died) {
 			StopPlayerSounds();

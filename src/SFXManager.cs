@@ -39,11 +39,12 @@ public class SFXManager : MonoBehaviour
 
 	/// <summary>
 	/// Creates the manager on first use from a prefab at this path under a Resources folder.
-	/// Instantiate runs Awake, which sets instance.
+	/// Instantiate runs Awake, which sets instance. Without the prefab instance stays null.
 	/// </summary>
 	static void AssertExistence(){
 		if(instance == null){
 			GameObject inst = (GameObject)Resources.Load(prefabPath, typeof(GameObject));
+			if(inst == null) return;
 			SFXManager script = inst.GetComponent<SFXManager>();
 			instance = (SFXManager)Instantiate(script);
 		}
@@ -210,7 +211,8 @@ public class SFXManager : MonoBehaviour
 
 	/// <summary>
 	/// Meant to be called every frame. The first call plays the start one-shot and records its end
-	/// time; once that time passes, the loop clip starts on activeAudio.
+	/// time; once that time passes, the loop clip starts on activeAudio and fades in over
+	/// fadeDuration.
 	/// </summary>
 	public void PlayRollSoundsInOrder(string startSoundName, string loopSoundName)
 	{
@@ -245,6 +247,7 @@ public class SFXManager : MonoBehaviour
 				activeAudio.pitch = evt.defaultPitch;
 				
 				activeAudio.Play();
+				StartCoroutine(FadeRoutine(activeAudio, 0f, evt.defaultVolume, fadeDuration));
 			}
 			
 		}

@@ -39,6 +39,23 @@ public class AudioTests : GameTest {
 	}
 
 	[Fact]
+	public void WithoutASoundManagerTheBallRestsGrowsAndDiesSilently() {
+		LevelScene scene = null;
+		Engine.Build(() => {
+			scene = LevelScene.Build();
+			scene.collection[0].prefab.transform.Find("Player").gameObject.AddComponent<PlayerAudio>();
+		});
+		Object.Destroy(GameObject.Find("SFXManager"));
+		Run(0.3f);
+		scene.levelManager.LoadLevel(scene.collection[0]);
+		scene.gamepad.RightStickY.SetValue(1f);
+		Run(0.2f);
+		scene.Player.Die();
+		Run(0.2f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void MusicCrossfadesAlongThePlaylistReplaysOnlyOnUnmuteAndKeepsTheMuteAcrossRuns() {
 		MusicManager music = BuildMusic();
 		Run(0.1f);
@@ -131,6 +148,9 @@ public class AudioTests : GameTest {
 		Run(0.32f);
 		sfx.PlayRollSoundsInOrder("rollStart", "rollLoop");
 		Assert.Equal("rollLoop", Playing());
+		// The loop fades in to its volume.
+		Run(2.1f);
+		Assert.Equal(1f, System.Array.Find(sfx.GetComponents<AudioSource>(), a => a.isPlaying).volume);
 		sfx.StopRollSound();
 		sfx.StopRollSound();
 		Assert.Equal("rollEnd", Playing());
