@@ -19,7 +19,8 @@ public class Motor : MonoBehaviour
     private void OnDisable()
     {
 		// Stops the shared rotor sound even if other motors are still running.
-		SFXManager.Instance.StopSound("Rotor");
+		if(SFXManager.Instance != null)
+			SFXManager.Instance.StopSound("Rotor");
 
     }
 

@@ -110,9 +110,8 @@ public class PlayerCollisionHandler : MonoBehaviour
 			break;
 		case lineName:
 			difference = GetCollisionVelocity (opponent);
-			// Lerp clamps its t to 0..1, e.g. limit 60 and speed 0.5 give 30/100 = 0.3. Any speed
-			// of 1 or more gives full volume.
-			volume = Mathf.Lerp(0, maxVelocity, difference) / 100;
+			// The speed as a share of the limit, clamped to 0..1, e.g. limit 72 and speed 18 give 0.25.
+			volume = Mathf.InverseLerp(0, maxVelocity, difference);
 			if (SFXManager.Instance != null) {
 				SFXManager.Instance.PlayOneTime("Bounce", volume, 1);
 			}

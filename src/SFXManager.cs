@@ -96,7 +96,7 @@ public class SFXManager : MonoBehaviour
 			return audioSource;
 		}
 
-		return new AudioSource();
+		return null;
 	}
 
 	/// <summary>
@@ -124,7 +124,7 @@ public class SFXManager : MonoBehaviour
 			return audioSource;
 		}
 
-		return new AudioSource();
+		return null;
 
 	}
 

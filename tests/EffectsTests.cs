@@ -194,9 +194,9 @@ public class EffectsTests : GameTest {
 	[Fact]
 	public void HitsOnLinesAndBallsPlayTheirSoundsOnceAtAVolumeFromTheSpeedIntoTheLine() {
 		Player player = Load();
-		player.rigidbody.velocity = new Vector3(0.5f, 3f, 0f);
+		player.rigidbody.velocity = new Vector3(18f, 3f, 0f);
 		player.gameObject.SendMessage("OnCollisionEnter", Hit(Obj("Line").AddComponent<Collider>(), new Vector3(2f, 0f, 0f)));
-		Assert.Equal(0.36f, Playing("Bounce").Single().volume, 3);
+		Assert.Equal(0.25f, Playing("Bounce").Single().volume, 3);
 		player.gameObject.SendMessage("OnCollisionEnter", Hit(Obj("Ball light").AddComponent<Collider>(), Vector3.zero));
 		Assert.Single(Playing("BallT"));
 		player.gameObject.SendMessage("OnCollisionEnter", Hit(Obj("Wall").AddComponent<Collider>(), Vector3.zero));
