@@ -201,9 +201,9 @@ public class LevelManager : MonoBehaviour
         if (previewCamera != null)
         {
             previewCamera.camera.enabled = false;
-            // The stars are placed at the object named "End" and parented to the level root, so
+            // The stars are placed at the new level's End and parented to the level root, so
             // they are destroyed together with the level.
-            GameObject stars = GameObject.Instantiate(this.stars, GameObject.Find("End").transform.position, Quaternion.identity) as GameObject;
+            GameObject stars = GameObject.Instantiate(this.stars, currentLevelRoot.GetComponentInChildren<End>().transform.position, Quaternion.identity) as GameObject;
             stars.name = "Stars";
             stars.transform.parent = currentLevelRoot.transform;
         }

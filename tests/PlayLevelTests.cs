@@ -153,6 +153,11 @@ public class PlayLevelTests : GameTest {
 	[Fact]
 	public void CancelSkipsTheWaitAndConfirmOnNextLoadsTheFollowingLevel() {
 		LevelScene scene = LevelScene.Build();
+		// The next level has a preview camera, so it gets stars at its End, which lies farther on.
+		Transform next = scene.collection[1].prefab.transform;
+		Engine.Build(() => new GameObject("Preview Camera").AddComponent<PreviewCamera>().transform.parent = next);
+		next.Find("End").localPosition = new Vector3(40f, 0f, 0f);
+		scene.levelManager.stars = Engine.CreatePrefab("Stars");
 		Run(0.3f);
 		scene.levelManager.LoadLevel(scene.collection[0]);
 		scene.gamepad.Direction.SetValue(1f, 0f);
@@ -178,6 +183,7 @@ public class PlayLevelTests : GameTest {
 		Run(0.1f);
 		scene.gamepad.Action1.SetValue(0f);
 		Assert.Same(scene.collection[1], scene.levelManager.CurrentLevel);
+		Assert.Equal(40f, scene.levelManager.currentLevelRoot.transform.Find("Stars").position.x);
 		Assert.False(scene.completedMenu.gameObject.activeSelf);
 		Assert.True(scene.inGameButtons.gameObject.activeSelf);
 		Assert.False(scene.levelManager.IsLevelPauzed);
