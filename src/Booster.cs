@@ -20,7 +20,10 @@ public class Booster : MonoBehaviour
 	
 	private void OnCollisionExit (Collision collision)
 	{
-		this.target = null;
+		if (collision.rigidbody == this.target)
+		{
+			this.target = null;
+		}
 	}
 
 	private void FixedUpdate ()

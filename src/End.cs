@@ -41,8 +41,8 @@ public class End : MonoBehaviour
 			if (LevelManager.Instance != null) 
 			{
 				didInvokeEnd = true;
+				LevelManager.Instance.Invoke("CompleteLevel", delay);
             }
-            LevelManager.Instance.Invoke("CompleteLevel", delay);
 
 			if (LevelTimer.Instance != null) {
 				LevelTimer.Instance.Stop();

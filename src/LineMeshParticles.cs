@@ -23,7 +23,7 @@ public class LineMeshParticles : MonoBehaviour
         }
 
         var filter = GetComponent<MeshFilter>();
-        filter.mesh = line.GetComponent<MeshFilter>().mesh;
+        filter.sharedMesh = line.GetComponent<MeshFilter>().sharedMesh;
     }
 
     void Awake()

@@ -19,7 +19,9 @@ public class MovingPlatform : MonoBehaviour
 	IEnumerator Start () 
 	{
 		// The platform starts at destination1 and waits there for timeOut before its first move.
-		rigidbody.position = destination1.position;
+		if (destination1 != null) {
+			rigidbody.position = destination1.position;
+		}
 		fromDestination = toDestination = rigidbody.position;
 		
 		StartCoroutine(Movement2());

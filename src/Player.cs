@@ -465,6 +465,8 @@ public class Player : MonoBehaviour {
 
 
         Rigidbody[] bodies = GetComponentsInChildren<Rigidbody>();
+        // Taken first: the player's own body is among the bodies and is changed in the loop.
+        Vector3 velocity = rigidbody.velocity;
 
         foreach (Rigidbody body in bodies) {
             body.isKinematic = false;
@@ -473,7 +475,7 @@ public class Player : MonoBehaviour {
             body.mass = rigidbody.mass;
             body.drag = rigidbody.drag;
             body.angularDrag = rigidbody.angularDrag;
-            body.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z);
+            body.velocity = velocity;
             Vector3 rotatedVel = body.velocity;
             // Each piece keeps the body's velocity turned by a random angle of up to 45 degrees,
             // then is sped up in proportion to size and detached.

@@ -23,6 +23,7 @@ public class PlayerCollisionSmoke : MonoBehaviour
     public float blendWeightValue = 0;
     PlayerBlend playerBlend;
     public bool blendWeight = false;
+    public bool debug = false;
     
     
 
@@ -97,7 +98,9 @@ public class PlayerCollisionSmoke : MonoBehaviour
 
     void OnGUI()
     {
-        GUILayout.Label("blendweight: " + blendWeightValue + "/" + blendWeightThreshold);
+        if (debug) {
+            GUILayout.Label("blendweight: " + blendWeightValue + "/" + blendWeightThreshold);
+        }
     }
     
 	void OnCollision (Collision collision)

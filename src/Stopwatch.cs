@@ -23,10 +23,11 @@ public class Stopwatch : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only clears the elapsed time; span keeps its old value until the next Update while running.
+	/// Clears the elapsed time and the shown span.
 	/// </summary>
 	public void Reset() {
 		time = 0.0f;
+		span = System.TimeSpan.Zero;
 	}
 
 	/// <summary>
