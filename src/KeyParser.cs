@@ -31,6 +31,8 @@ public class KeyParser : MonoBehaviour {
 			Debug.LogError("It looks like there are two KeyParser in this scene. This should not happen!");
 			Debug.Log("Destroying Gameobject. There can only be 1 instance of KeyParser at a time!");
 			Destroy(gameObject);
+			// OnDisable still runs on the duplicate and saves through the manager.
+			thisLanguageManager = LanguageManager.Instance;
 			return;
 		}
 		thisLanguageManager = LanguageManager.Instance;

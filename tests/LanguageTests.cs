@@ -63,6 +63,13 @@ public class LanguageTests : GameTest {
 		Run(0.1f);
 		Assert.Equal("nl", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
 		Assert.Equal("Volgende", LanguageManager.Instance.GetTextValue(KeyParser.GetInstance().GetKey(Key.Next)));
+
+		// A scene loaded again brings a second KeyParser, which goes and leaves the first in place.
+		parser = KeyParser.GetInstance();
+		Engine.Build(() => new GameObject("KeyParser").AddComponent<KeyParser>());
+		Run(0.1f);
+		Assert.Same(parser, KeyParser.GetInstance());
+		Assert.Equal("nl", PlayerPrefs.GetString("Language"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
