@@ -27,10 +27,6 @@ public class ControlsSelectionMenu : MonoBehaviour {
             // button with the same result each time.
             FocusButton(InputManager.Instance.PreferredControlScheme);
         }
-
-        // Start calls OnEnable by hand so the controls level and input are set up on the first
-        // showing as well as on every later enable.
-        OnEnable();
     }
     void Update() {
         if(Input.GetKeyDown(KeyCode.Escape)) {

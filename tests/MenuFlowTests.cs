@@ -297,8 +297,12 @@ public class MenuFlowTests : GameTest {
 	[Fact]
 	public void ControlsMenuShowsOneButtonPerSchemeAndKeepsTheChoiceAcrossRunsWithTheControlsLevelBehind() {
 		MenuFlow s = MenuFlow.Build(false);
+		// Shown once the title menu has started, as from the main menu; its level is loaded once.
+		Run(0.1f);
 		s.controls.gameObject.SetActive(true);
+		GameObject root = s.level.levelManager.currentLevelRoot;
 		Run(0.5f);
+		Assert.Same(root, s.level.levelManager.currentLevelRoot);
 		Transform buttons = s.controls.transform.Find("Buttons");
 		Assert.Equal(3, buttons.childCount);
 		Assert.Equal(new float[] { -300f, 0f, 300f }, new float[] { buttons.GetChild(0).localPosition.x, buttons.GetChild(1).localPosition.x, buttons.GetChild(2).localPosition.x });
