@@ -52,11 +52,11 @@ public class ContentLoader : MonoBehaviour
 				WWW request = new WWW (path);
 				yield return request;
 			
-				// A file that is not a bundle gives null here, and the next line then throws
-				// inside the coroutine.
+				// A file that is not a bundle gives null here, and is reported below as holding no
+				// ContentPack.
 				AssetBundle bundle = request.assetBundle;
 			
-				ContentPack pack = bundle.mainAsset as ContentPack;
+				ContentPack pack = bundle != null ? bundle.mainAsset as ContentPack : null;
 			
 				if (pack == null) {
 						Debug.LogError (string.Format ("AssetBundle at path '{0}' does not contain a ContentPack as main asset!", path));

@@ -84,6 +84,7 @@ public class StoreMenu : MonoBehaviour
 
 		if(pack.storeSplash!= null)
 		{
+			background.gameObject.SetActive(true);
 			thisLanguageManager = LanguageManager.Instance;
 			Debug.Log("Localization."+pack.storeSplash.name.ToString());
 			background.mainTexture = thisLanguageManager.GetTexture("Localization."+pack.storeSplash.name.ToString());
@@ -117,6 +118,7 @@ public class StoreMenu : MonoBehaviour
 
 		if(pack.storeSplash!= null)
 		{
+			background.gameObject.SetActive(true);
 			thisLanguageManager = LanguageManager.Instance;
 			Debug.Log("Localization."+pack.storeSplash.name.ToString());
 			background.mainTexture = thisLanguageManager.GetTexture("Localization."+pack.storeSplash.name.ToString());
