@@ -83,10 +83,12 @@ public class TouchSidesSwipeControlScheme : ControlScheme
             torque += 1;
         }
 
-        // Sums both fingers' movement since their last Moved event, so vertical swipes on either
-        // side add together; a finger that has not moved since lifting contributes zero because
-        // prevPos was set to pos on release.
+        // Sums both fingers' movement in this frame, so vertical swipes on either side add
+        // together; a finger that rests or has lifted contributes zero because prevPos is set to
+        // pos once the movement is counted.
         Vector2 v = leftPos - prevLeftPos + (rightPos - prevRightPos);
+        prevLeftPos = leftPos;
+        prevRightPos = rightPos;
         // Scaled by frame time and sensitivity; for example a 50 pixel upward swipe at 0.02 s per
         // frame with sensitivity 1 gives 1.0 before clamping.
         scale = v.y * Time.deltaTime * sensitivity;

@@ -64,6 +64,9 @@ public class ControlSchemeTests : GameTest {
 		AssertAxes(single, 0f, 0f);
 		AssertAxes(sides, -1f, 0f);
 		Assert.Equal(0.48f, sidesSwipe.GetScaleAxis(), 3);
+		// A finger that rests after the swipe scales no more.
+		Run(0.02f);
+		Assert.Equal(0f, sidesSwipe.GetScaleAxis());
 		Move(1, 225f, 400f);
 		AssertAxes(single, 0.2f, 0.8f);
 		AssertAxes(dual, 0.2f, 0f);
