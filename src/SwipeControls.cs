@@ -20,7 +20,10 @@ public class SwipeControls : ControlScheme {
 	Dictionary<int, TouchHistory> touches = new Dictionary<int, TouchHistory>();
 	
 	void OnEnable() {
-		swipeArea = Screen.dpi * swipeAreaInInches;
+		// Screen.dpi is 0 when the density is unknown; the last area (256 px at start) stays then.
+		if(Screen.dpi != 0) {
+			swipeArea = Screen.dpi * swipeAreaInInches;
+		}
 		
 		touches.Clear();
 	}

@@ -30,7 +30,10 @@ public class SylanoControls : ControlScheme {
 	void OnEnable() {
 		leftButton = new TouchButton(leftButtonRect, left, style);
 		rightButton = new TouchButton(rightButtonRect, right, style);
-		swipeArea = Screen.dpi * swipeAreaInInches;
+		// Screen.dpi is 0 when the density is unknown; the last area (256 px at start) stays then.
+		if(Screen.dpi != 0) {
+			swipeArea = Screen.dpi * swipeAreaInInches;
+		}
 
 		touches.Clear();
 	}

@@ -177,6 +177,17 @@ public class ControlSchemeTests : GameTest {
 		AssertAxes(tilt, 0f, 1f, 1f);
 		Move(2, 20f, 200f);
 		Assert.Equal(0f, sylano.GetScaleAxis());
+
+		// A screen of unknown density keeps the 256 px swipe area.
+		Engine.SetScreen(1280, 720, 0f);
+		GameObject unknown = new GameObject("Unknown density");
+		swipe = unknown.AddComponent<SwipeControls>();
+		sylano = unknown.AddComponent<SylanoControls>();
+		Touch(3, 1000f, 300f);
+		AssertAxes(swipe, 0f, 0f);
+		Move(3, 1064f, 364f);
+		AssertAxes(swipe, 0.5f, 0.5f);
+		Assert.Equal(0.5f, sylano.GetScaleAxis(), 3);
 	}
 
 	static void Touch(int finger, float x, float y) {
