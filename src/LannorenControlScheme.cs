@@ -146,6 +146,9 @@ public class LannorenControlScheme : ControlScheme {
 					return Mathf.Clamp(triggerSpeed, -1f, 1f);
 				}
 			}
+		} else {
+			// All fingers lifted, so a new touch that gets the anchor's id is no anchor.
+			anchorId = -1337;
 		}
 		
 		return 0f;

@@ -140,19 +140,19 @@ public class TiltControlScheme : ControlScheme {
 	#endregion
 
 	/// <summary>
-	/// Unity calls neither OnEnabled nor OnDisabled by itself, so the gyro is switched on only
-	/// here.
+	/// Unity calls OnEnable and OnDisable as the scheme is switched on and off, so the gyro runs
+	/// only while the scheme is enabled.
 	/// </summary>
 	void Start() {
-		OnEnabled();
+		OnEnable();
 	}
 	
-	void OnEnabled() {
+	void OnEnable() {
 		Input.gyro.enabled = true;
 		currentOrientation = Input.deviceOrientation;
 	}
 	
-	void OnDisabled() {
+	void OnDisable() {
 		Input.gyro.enabled = false;
 	}
 }
