@@ -9,10 +9,14 @@ public static class Social
 {
 #region private params
     /// <summary>
-    /// Assigned nowhere in this class and starts as null, so as shown every call takes the log-only
-    /// path.
+    /// The iOS player bridges to the native plugin; elsewhere, the editor included, it is null, so
+    /// every call takes the log-only path.
     /// </summary>
+#if UNITY_IPHONE && !UNITY_EDITOR
+    private static ISocial socialImpl = new Social_iOS();
+#else
     private static ISocial socialImpl = null;
+#endif
 #endregion
 
 #region public methodss
