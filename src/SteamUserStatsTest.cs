@@ -1632,8 +1632,8 @@ public class SteamUserStatsTest : MonoBehaviour
 
     public void ResetAllStats()
     {
-        // Passing true also clears achievements, not only stats.
-        bool storeOnOrOff = SteamUserStats.ResetAllStats(true);
+        // Passing false keeps the achievements; ClearAll clears those one by one.
+        bool storeOnOrOff = SteamUserStats.ResetAllStats(false);
     }
 
     public void PrepPostToLeaderboard(string leaderboardName, float value)
@@ -1641,8 +1641,8 @@ public class SteamUserStatsTest : MonoBehaviour
         // Make sure userstats are up to date
         RequestCurrentStats();
 
-        // Scores of 1 or less are not posted, though the message speaks of 0.
-        if (value <= 1)
+        // Scores of 0 or less are not posted.
+        if (value <= 0)
         {
             Debug.Log("Score <= 0, this is not valid... Cheater!");
         }
@@ -1657,7 +1657,7 @@ public class SteamUserStatsTest : MonoBehaviour
 
     public void PostToLeaderboard(float value)
     {
-        if (value <= 1)
+        if (value <= 0)
         {
             Debug.Log("Score <= 0, this is not valid... Cheater!");
         }
