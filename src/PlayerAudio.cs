@@ -23,10 +23,10 @@ public class PlayerAudio : MonoBehaviour {
 			return;
 		}
 
-		float torque = player.AngularVelocity;
+		float angularVelocity = player.AngularVelocity;
 		RotationSound(player.rigidbody.angularVelocity.z);
 		// The roll sound stops below 1% of the maximum angular velocity.
-		if (torque<0.01)
+		if (angularVelocity<0.01)
 			StopRollSound();
 
 
@@ -81,7 +81,7 @@ public class PlayerAudio : MonoBehaviour {
 	public void RotationSound (float rotation) {
 		// Degrees are accumulated so that one full turn either way plays the 360 sound; the
 		// remainder carries over to the next turn.
-		rotation = 57.29578f * rotation;  // convert radiants to degrees
+		rotation = Mathf.Rad2Deg * rotation;  // convert radiants to degrees
 		angle = angle + rotation*Time.fixedDeltaTime;
 		
 		if(angle >= 360) {
