@@ -36,7 +36,7 @@ public class PlayerBlend : MonoBehaviour {
 		
 		
 		// Only magnitude counts: a property of -0.7 writes 0.7. The value is not clamped to 0..1.
-		float propf = Mathf.Abs((float)value);
+		float propf = Mathf.Abs(value);
 		mat.SetFloat("_BlendWeight", propf);
 	}
 }

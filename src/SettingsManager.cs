@@ -44,7 +44,7 @@ public class SettingsManager : MonoBehaviour {
             m_frameCounter++;
         } else { //update fps counter
             // For example 30 frames over 0.5 seconds gives 60 fps.
-            m_lastFramerate = (float)m_frameCounter / m_timeCounter;
+            m_lastFramerate = m_frameCounter / m_timeCounter;
             m_frameCounter = 0;
             m_timeCounter = 0.0f;
         }
