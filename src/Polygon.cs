@@ -61,8 +61,8 @@ public class Polygon : System.ICloneable
 		{		
 				Vector2[] v = poly.verts.ToArray ();
 			
-				int noOfVerts3 = v.Length;
-				int noOfTris = noOfVerts3 - 2;
+				int noOfVerts = v.Length;
+				int noOfTris = noOfVerts - 2;
 			
 				// Vertices are unshared: three per triangle, and tris is just 0..n-1.
 				verts = new Vector2[noOfTris * 3];
@@ -75,7 +75,7 @@ public class Polygon : System.ICloneable
 						int i0 = i;
 						int i1 = i + 1;
 					
-						int i2 = noOfVerts3 - 1 - i;
+						int i2 = noOfVerts - 1 - i;
 						int i3 = i2 - 1;
 
 						Vector2 uv0, uv1, uv2, uv2_;
