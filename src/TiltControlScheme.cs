@@ -45,8 +45,8 @@ public class TiltControlScheme : ControlScheme {
 		}
 		
 		// Example: 0.1 of gravity along world x times sensitivity 5 gives 0.5 torque.
-		Vector3 p_v = TransformGyroToWorld(Input.gyro.gravity);
-		torque = Adjust(CalcTorque(p_v));
+		Vector3 worldGravity = TransformGyroToWorld(Input.gyro.gravity);
+		torque = Adjust(CalcTorque(worldGravity));
 		scale = 0;
 		brake = 0;
 		
@@ -70,16 +70,16 @@ public class TiltControlScheme : ControlScheme {
 		DrawHelpOverlay();
 		
 		if(debug) {
-			Vector3 gequation = Input.gyro.gravity;
-			Vector3 transformed = TransformGyroToWorld(gequation);
+			Vector3 gravity = Input.gyro.gravity;
+			Vector3 transformed = TransformGyroToWorld(gravity);
 			
 			string str = string.Empty;
 				str += "gyro support:  " + SystemInfo.supportsGyroscope + System.Environment.NewLine;
 				str += "gyro interval: " + Input.gyro.updateInterval + System.Environment.NewLine;
 				str += "gravity: " + System.Environment.NewLine;
-				str += gequation.x + System.Environment.NewLine;
-				str += gequation.y + System.Environment.NewLine;
-				str += gequation.z + System.Environment.NewLine;
+				str += gravity.x + System.Environment.NewLine;
+				str += gravity.y + System.Environment.NewLine;
+				str += gravity.z + System.Environment.NewLine;
 				
 				str += "transformed: " + System.Environment.NewLine;
 				str += transformed.x + System.Environment.NewLine;
