@@ -86,12 +86,12 @@ public class TouchSidesSwipeControlScheme : ControlScheme
         // Sums both fingers' movement in this frame, so vertical swipes on either side add
         // together; a finger that rests or has lifted contributes zero because prevPos is set to
         // pos once the movement is counted.
-        Vector2 v = leftPos - prevLeftPos + (rightPos - prevRightPos);
+        Vector2 movement = leftPos - prevLeftPos + (rightPos - prevRightPos);
         prevLeftPos = leftPos;
         prevRightPos = rightPos;
         // Scaled by frame time and sensitivity; for example a 50 pixel upward swipe at 0.02 s per
         // frame with sensitivity 1 gives 1.0 before clamping.
-        scale = v.y * Time.deltaTime * sensitivity;
+        scale = movement.y * Time.deltaTime * sensitivity;
 
         torque = Mathf.Clamp(torque, -1f, 1f);
         scale = Mathf.Clamp(scale, -1f, 1f);
@@ -121,27 +121,27 @@ public class TouchSidesSwipeControlScheme : ControlScheme
             {
                 // Touch positions have their origin at the bottom of the screen while GUI
                 // rectangles start at the top, so y is flipped.
-                Vector2 v = new Vector2(leftOrigin.x, Screen.height - leftOrigin.y);
-                Vector2 v1 = v - areaSize / 2f;
-                Rect leftAreaRect = new Rect(v1.x, v1.y, areaSize.x, areaSize.y);
+                Vector2 center = new Vector2(leftOrigin.x, Screen.height - leftOrigin.y);
+                Vector2 topLeft = center - areaSize / 2f;
+                Rect leftAreaRect = new Rect(topLeft.x, topLeft.y, areaSize.x, areaSize.y);
                 GUI.Box(leftAreaRect, string.Empty, leftAreaStyle);
 
                 // The handle only follows the finger vertically and stays inside the drawn area.
-                v.y = Mathf.Clamp(Screen.height - leftPos.y, leftAreaRect.yMin, leftAreaRect.yMax);
-                Rect r = Rect(v, handleSize);
-                GUI.Box(r, string.Empty, leftHandleStyle);
+                center.y = Mathf.Clamp(Screen.height - leftPos.y, leftAreaRect.yMin, leftAreaRect.yMax);
+                Rect handleRect = Rect(center, handleSize);
+                GUI.Box(handleRect, string.Empty, leftHandleStyle);
             }
 
             if (rightFinger != NullFinger)
             {
-                Vector2 v = new Vector2(rightOrigin.x, Screen.height - rightOrigin.y);
-                Vector2 v1 = v - areaSize / 2f;
-                Rect rightAreaRect = new Rect(v1.x, v1.y, areaSize.x, areaSize.y);
+                Vector2 center = new Vector2(rightOrigin.x, Screen.height - rightOrigin.y);
+                Vector2 topLeft = center - areaSize / 2f;
+                Rect rightAreaRect = new Rect(topLeft.x, topLeft.y, areaSize.x, areaSize.y);
                 GUI.Box(rightAreaRect, string.Empty, rightAreaStyle);
 
-                v.y = Mathf.Clamp(Screen.height - rightPos.y, rightAreaRect.yMin, rightAreaRect.yMax);
-                Rect r = Rect(v, handleSize);
-                GUI.Box(r, string.Empty, rightHandleStyle);
+                center.y = Mathf.Clamp(Screen.height - rightPos.y, rightAreaRect.yMin, rightAreaRect.yMax);
+                Rect handleRect = Rect(center, handleSize);
+                GUI.Box(handleRect, string.Empty, rightHandleStyle);
             }
         }
     }
