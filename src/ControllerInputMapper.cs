@@ -61,35 +61,27 @@ public class ControllerInputMapper : MonoBehaviour {
 	public static float GetLVertical ()
 	{
 
-		float LVertical = 0f;
-
-		LVertical = InputManager.ActiveDevice.LeftStickY.Value;
-
-		return LVertical;
+		return InputManager.ActiveDevice.LeftStickY.Value;
 	}
 
 	public static bool GetRight ()
 	{
-		bool right = InputManager.ActiveDevice.Direction.Right > 0.5f;
-		return right;
+		return InputManager.ActiveDevice.Direction.Right > 0.5f;
 	}
 
 	public static bool GetLeft ()
 	{
-		bool left = InputManager.ActiveDevice.Direction.Left > 0.5f;
-		return left;
+		return InputManager.ActiveDevice.Direction.Left > 0.5f;
 	}
 
 	public static bool GetUp ()
 	{
-		bool up = InputManager.ActiveDevice.Direction.Up > 0.5f;
-		return up;
+		return InputManager.ActiveDevice.Direction.Up > 0.5f;
 	}
 
 	public static bool GetDown ()
 	{
-		bool down = InputManager.ActiveDevice.Direction.Down > 0.5f;
-		return down;
+		return InputManager.ActiveDevice.Direction.Down > 0.5f;
 	}
 
 	public static bool GetConfirmButton ()
