@@ -24,12 +24,12 @@ public class MovingPlatform : MonoBehaviour
 		}
 		fromDestination = toDestination = rigidbody.position;
 		
-		StartCoroutine(Movement2());
+		StartCoroutine(Movement());
 
 		yield return null;
 	}
 
-	IEnumerator Movement2() 
+	IEnumerator Movement() 
 	{
 		if (destination1 == null || destination2 == null) 
 		{
@@ -77,8 +77,8 @@ public class MovingPlatform : MonoBehaviour
 		currentTime += Time.fixedDeltaTime;
 		// The ratio goes past 1 while waiting; the blend is expected to hold at the end point
 		// then.
-		Vector3 force = Util.SmoothStep(fromDestination, toDestination, currentTime/travelTime); 
-		rigidbody.MovePosition(force);
+		Vector3 position = Util.SmoothStep(fromDestination, toDestination, currentTime/travelTime); 
+		rigidbody.MovePosition(position);
 	}
 
     private void OnDisable()
