@@ -72,9 +72,9 @@ public class GraphLine : MonoBehaviour
             b = waypoints[i];
         }
 
-        float size = Mathf.InverseLerp(a.t, b.t, t);
+        float fraction = Mathf.InverseLerp(a.t, b.t, t);
 
-        return Vector2.Lerp(a.point, b.point, size);
+        return Vector2.Lerp(a.point, b.point, fraction);
 
     }
 
