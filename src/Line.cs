@@ -203,11 +203,11 @@ public class Line : MonoBehaviour
 				return mesh;
 		}
 	
-		private Polygon CreatePolygon (float lineWidth, float fadeInOutWidthTop, float fadeOutWidthBottom)
+		private Polygon CreatePolygon (float lineWidth, float fadeInOutWidthTop, float fadeInOutWidthBottom)
 		{
 				List<Vector2> points = BezierToSegmented (path, bezierCurveResolution);
 
-				List<Vector2> outline = LineToOutline (points, lineWidth, fadeInOutWidthTop, fadeOutWidthBottom);
+				List<Vector2> outline = LineToOutline (points, lineWidth, fadeInOutWidthTop, fadeInOutWidthBottom);
 
 				Vector2[] result = outline.ToArray ();
 
