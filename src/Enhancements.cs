@@ -20,8 +20,7 @@ public class Enhancements : MonoBehaviour {
 	
 	GameObject getPlayer() {
 
-		GameObject player = GameObject.FindGameObjectWithTag("Player");
-		return player;
+		return GameObject.FindGameObjectWithTag("Player");
 	}
 
 	void OnLevelLoaded() {
