@@ -33,7 +33,7 @@ public class LoadingBar : MonoBehaviour
 	/// </summary>
 	private static float Truncate(float value, int digits)
 	{
-		double mult = Mathf.Pow(10.0f, (float)digits);
+		double mult = Mathf.Pow(10.0f, digits);
 		double result = System.Math.Truncate(mult * value)/mult;
 		return (float)result;
 	}

@@ -135,7 +135,7 @@ public abstract class RotatingMenu : MonoBehaviour
 		}
 		else
 		{
-			return Mathf.PI * 2f / (float)totalElements * (float)element;
+			return Mathf.PI * 2f / totalElements * element;
 		}
 	}
 
