@@ -88,7 +88,7 @@ public class LocalizeWidget : MonoBehaviour
 
 		foreach (string key in Enum.GetNames(typeof(Key)))
 		{
-			if (tempLabel == key.ToString())
+			if (tempLabel == key)
 			{
 				stringKey = (Key)Enum.Parse(typeof(Key), FormatStringKey(label.text));	//If the key is a translation string, set the stringKey to it so it wil auto update
 				LanguageManager.Instance.ChangeLanguage(activeLanguage);

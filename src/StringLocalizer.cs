@@ -106,7 +106,7 @@ public class StringLocalizer : MonoBehaviour
 		text = FormatStringKey(text);
 		foreach (string key in Enum.GetNames(typeof(Key)))
 		{
-			if (text.ToString() == key.ToString())
+			if (text == key)
 			{
 				stringKey = (Key)Enum.Parse(typeof(Key), text);
 				didTranslate = true;
