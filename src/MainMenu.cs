@@ -112,10 +112,10 @@ public class MainMenu : RotatingMenu {
 
 
 			//ChangeLanguage
-			string test = "";
-			test += thisLanguageManager.GetTextValue (KeyParser.GetInstance().GetKey (Key.Language)).ToString();
+			string languageLabel = "";
+			languageLabel += thisLanguageManager.GetTextValue (KeyParser.GetInstance().GetKey (Key.Language)).ToString();
 			obj = AddItemButton("", normalItemSprite,  OnItemClick, languageIconSprite);
-			labels.Add(obj, test);
+			labels.Add(obj, languageLabel);
 			handlers.Add(obj, OnLanguage);
 
 
