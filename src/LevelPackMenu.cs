@@ -28,7 +28,7 @@ public class LevelPackMenu : RotatingMenu
 
     public bool fakeDLCbought;
 
-    private string temp;
+    private string caption;
 
     public int menuSelection;
 
@@ -159,7 +159,7 @@ public class LevelPackMenu : RotatingMenu
 
         if (Selection == 0)
         {
-            temp = string.Format(captionFormat, levels.Progress, levels.Length);
+            caption = string.Format(captionFormat, levels.Progress, levels.Length);
         }
 
         if (Selection == 1)
@@ -167,19 +167,19 @@ public class LevelPackMenu : RotatingMenu
             // The main caption adds the progress of collections 1 to 6 and shows it against a
             // fixed total, for example " 40/150".
             int mainProgress = LevelManager.Instance.GetLevelCollection(1).Progress + LevelManager.Instance.GetLevelCollection(2).Progress + LevelManager.Instance.GetLevelCollection(3).Progress + LevelManager.Instance.GetLevelCollection(4).Progress + LevelManager.Instance.GetLevelCollection(5).Progress + LevelManager.Instance.GetLevelCollection(6).Progress;
-            temp = string.Format(captionFormat, mainProgress, "150");
+            caption = string.Format(captionFormat, mainProgress, "150");
         }
         if (Selection == 2)
         {
         
             // The add-on caption adds collections 7 to 9 against a fixed total of 75.
-            int progressD = LevelManager.Instance.GetLevelCollection(7).Progress + LevelManager.Instance.GetLevelCollection(8).Progress + LevelManager.Instance.GetLevelCollection(9).Progress;
-            temp = string.Format(captionFormat, progressD, "75");
+            int dlcProgress = LevelManager.Instance.GetLevelCollection(7).Progress + LevelManager.Instance.GetLevelCollection(8).Progress + LevelManager.Instance.GetLevelCollection(9).Progress;
+            caption = string.Format(captionFormat, dlcProgress, "75");
         }
             
 
-        // If Selection is not 0, 1 or 2, temp keeps the caption from the previous selection.
-        captionLabel.text = thisLanguageManager.GetTextValue("Localization.Completed") + temp;
+        // If Selection is not 0, 1 or 2, caption keeps the text from the previous selection.
+        captionLabel.text = thisLanguageManager.GetTextValue("Localization.Completed") + caption;
 	}
 	
 	private void OnItemClick(GameObject obj)
