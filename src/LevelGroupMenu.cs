@@ -195,9 +195,9 @@ public class LevelGroupMenu : RotatingMenu
 		{
 			// Takes the last character as the group number, e.g. "Forest 3" gives "3" and the key
 			// "Localization.Forest".
-			string levelnumber = levelsSelect.title;
-			string titlenr = levelnumber.Substring(levelnumber.Length - 1);
-            levelnumber = FormatLevelString(levelsSelect.title);
+			string titleKey = levelsSelect.title;
+			string titlenr = titleKey.Substring(titleKey.Length - 1);
+            titleKey = FormatLevelString(levelsSelect.title);
 			titlenr = titlenr.Replace(" ", string.Empty);
 
 
@@ -218,9 +218,9 @@ public class LevelGroupMenu : RotatingMenu
                 string.Format(
                     titleFormat, 
                     (
-                        thisLanguageManager.GetTextValue("Localization." + levelnumber) + 
+                        thisLanguageManager.GetTextValue("Localization." + titleKey) + 
                         " " + 
-                        titlenumberString.ToString()
+                        titlenumberString
                     )
                 );
 		}
