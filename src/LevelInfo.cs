@@ -20,7 +20,7 @@ public class LevelInfo
     /// Keys are built from name, not number, so renaming a level drops its saved progress and two
     /// levels with the same name share it.
     /// </summary>
-    private const string key = "level-{0}-completed";
+    private const string completedKey = "level-{0}-completed";
     private const string playedKey = "level-{0}-player";
     private const string awardKey = "level-{0}-award";
     private const string bestTimeKey = "level-{0}-besttime";
@@ -49,11 +49,11 @@ public class LevelInfo
     {
         get
         {
-            return SecurePlayerPrefs.GetInt(string.Format(key, name), 0) == 1;
+            return SecurePlayerPrefs.GetInt(string.Format(completedKey, name), 0) == 1;
         }
         set
         {
-            SecurePlayerPrefs.SetInt(string.Format(key, name), value ? 1 : 0);
+            SecurePlayerPrefs.SetInt(string.Format(completedKey, name), value ? 1 : 0);
         }
     }
 
