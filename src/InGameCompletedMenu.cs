@@ -126,11 +126,7 @@ public class InGameCompletedMenu : RotatingMenu {
 
     private string FormatStringKey(string keyWithSpaces)
     {
-        string formattedKey;
-
-        formattedKey = Regex.Replace(keyWithSpaces, @"\s+", string.Empty);
-
-        return formattedKey;
+        return Regex.Replace(keyWithSpaces, @"\s+", string.Empty);
     }
 
     private void UpdateBestTime() {
@@ -246,7 +242,7 @@ public class InGameCompletedMenu : RotatingMenu {
 
         foreach (string key in keyEnums)
         {
-            if(text == key.ToString())
+            if(text == key)
             {
                 return (Key)(System.Enum.Parse(typeof (Key), text, true));
             }
@@ -359,7 +355,7 @@ public class InGameCompletedMenu : RotatingMenu {
             if(showSplash) {
 
 				Debug.Log(level.levelCollection.endSplash + "");
-				splashTexture = thisLanguageManager.GetTexture("Localization." + level.levelCollection.endSplash.name + "");	
+				splashTexture = thisLanguageManager.GetTexture("Localization." + level.levelCollection.endSplash.name);	
 			}
 
             // Runs after the splash, or at once without one: goes to the store when a buy link

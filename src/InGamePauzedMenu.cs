@@ -80,11 +80,7 @@ public class InGamePauzedMenu : RotatingMenu {
 
     private string FormatStringKey(string keyWithSpaces)
     {
-        string formattedKey;
-
-        formattedKey = Regex.Replace(keyWithSpaces, @"\s+", string.Empty);
-
-        return formattedKey;
+        return Regex.Replace(keyWithSpaces, @"\s+", string.Empty);
     }
 
     public void Enable() {
@@ -151,7 +147,7 @@ public class InGamePauzedMenu : RotatingMenu {
 
         foreach (string key in keyEnums)
         {
-            if(text == key.ToString())
+            if(text == key)
             {
                 return (Key)(System.Enum.Parse(typeof (Key), text, true));
             }
@@ -190,7 +186,7 @@ public class InGamePauzedMenu : RotatingMenu {
         inGameButtons.Enable();
         inGameButtons.UnPauzeGame();
     }
-    void OnResumeAlt(GameObject obj) {
+    void OnResumeRestart(GameObject obj) {
         Disable();
         if(!splashMenu.splashEnabled) {
             backgroundCamera.enabled = false;
@@ -203,7 +199,7 @@ public class InGamePauzedMenu : RotatingMenu {
             SFXManager.Instance.PlayOneTime("Confirm");
         }
         if(LevelManager.Instance.LoadNextLevel()) {
-            OnResumeAlt(null);
+            OnResumeRestart(null);
         } else {
             // With no next level the pause menu falls back to the level list, without the
             // completed menu's splash handling.
