@@ -1393,7 +1393,7 @@ public class SteamUserStatsTest : MonoBehaviour
 
     public void SetAchievement(string achievement)
     {
-        bool storeOnOrOff = SteamUserStats.SetAchievement(achievement);
+        SteamUserStats.SetAchievement(achievement);
     }
 
     /// <summary>
@@ -1403,7 +1403,7 @@ public class SteamUserStatsTest : MonoBehaviour
     public void GetAchievement(Achievement achievement, float outVariable)
     {
         string achievementString = achievement.e_Achievement.ToString();
-        bool storeOnOrOff = SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
+        SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
 
         StoreStats();
     }
@@ -1411,19 +1411,19 @@ public class SteamUserStatsTest : MonoBehaviour
     public void GetAchievement(Achievement achievement, bool outVariable)
     {
         string achievementString = achievement.e_Achievement.ToString();
-        bool storeOnOrOff = SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
+        SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
 
         StoreStats();
     }
 
     public void StoreStats()
     {
-        bool storeOnOrOff = SteamUserStats.StoreStats();
+        SteamUserStats.StoreStats();
     }
 
     public void RequestCurrentStats()
     {
-        bool storeOnOrOff = SteamUserStats.RequestCurrentStats();
+        SteamUserStats.RequestCurrentStats();
     }
 
     /// <summary>
@@ -1448,37 +1448,37 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             case StatEnum.NumGames:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed);
                     break;
                 }
             case StatEnum.TotalMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals);
                     break;
                 }
             case StatEnum.TotalGoldMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals);
                     break;
                 }
             case StatEnum.TotalSilverMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals);
                     break;
                 }
             case StatEnum.TotalBronzeMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals);
                     break;
                 }
             case StatEnum.TimesExpanded:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded);
                     break;
                 }
             case StatEnum.TimesShrunk:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk);
                     break;
                 }
             default:
@@ -1494,37 +1494,37 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             case StatEnum.NumGames:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalGamesPlayed);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalGamesPlayed);
                     break;
                 }
             case StatEnum.TotalMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalMedals);
                     break;
                 }
             case StatEnum.TotalGoldMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberGoldMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberGoldMedals);
                     break;
                 }
             case StatEnum.TotalSilverMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberSilverMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberSilverMedals);
                     break;
                 }
             case StatEnum.TotalBronzeMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberBronzeMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberBronzeMedals);
                     break;
                 }
             case StatEnum.TimesExpanded:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesExpanded);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesExpanded);
                     break;
                 }
             case StatEnum.TimesShrunk:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesShrunk);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesShrunk);
                     break;
                 }
             default:
@@ -1544,37 +1544,37 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             case StatEnum.NumGames:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed + 1);
                     break;
                 }
             case StatEnum.TotalMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals + 1);
                     break;
                 }
             case StatEnum.TotalGoldMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals + 1);
                     break;
                 }
             case StatEnum.TotalSilverMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals + 1);
                     break;
                 }
             case StatEnum.TotalBronzeMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals + 1);
                     break;
                 }
             case StatEnum.TimesExpanded:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded + 1);
                     break;
                 }
             case StatEnum.TimesShrunk:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk + 1);
                     break;
                 }
             default:
@@ -1586,7 +1586,7 @@ public class SteamUserStatsTest : MonoBehaviour
 
     public void ClearAchievement(string achievement)
     {
-        bool storeOnOrOff = SteamUserStats.ClearAchievement(achievement);
+        SteamUserStats.ClearAchievement(achievement);
     }
 
     // Achievement Icon
@@ -1618,7 +1618,7 @@ public class SteamUserStatsTest : MonoBehaviour
     // AchievementProgress Stuff
     public void GetAchievementProgress(string achievement, uint currentProgress, uint maxProgress)
     {
-        bool storeOnOrOff = SteamUserStats.IndicateAchievementProgress(achievement, currentProgress, maxProgress);
+        SteamUserStats.IndicateAchievementProgress(achievement, currentProgress, maxProgress);
     }
 
     public void GetAchievementProgress(string achievement, float currentProgress, float maxProgress)
@@ -1627,13 +1627,13 @@ public class SteamUserStatsTest : MonoBehaviour
         uint currentProgressInt = (uint)currentProgress;
         uint maxProgressInt = (uint)maxProgress;
 
-        bool storeOnOrOff = SteamUserStats.IndicateAchievementProgress(achievement, currentProgressInt, maxProgressInt);
+        SteamUserStats.IndicateAchievementProgress(achievement, currentProgressInt, maxProgressInt);
     }
 
     public void ResetAllStats()
     {
         // Passing false keeps the achievements; ClearAll clears those one by one.
-        bool storeOnOrOff = SteamUserStats.ResetAllStats(false);
+        SteamUserStats.ResetAllStats(false);
     }
 
     public void PrepPostToLeaderboard(string leaderboardName, float value)
@@ -1716,7 +1716,7 @@ public class SteamUserStatsTest : MonoBehaviour
     {
         LeaderboardEntry_t received;
         // Reads only entry 0 of the last download, with no detail data.
-        bool temp = SteamUserStats.GetDownloadedLeaderboardEntry(m_SteamLeaderboardEntries, 0, out received, null, 0);
+        SteamUserStats.GetDownloadedLeaderboardEntry(m_SteamLeaderboardEntries, 0, out received, null, 0);
         // Use LeaderboardEntry_t to print the results on-screen or use the data in-game
     }
 
