@@ -1362,11 +1362,11 @@ public class SteamUserStatsTest : MonoBehaviour
         string achievementString = achievement.e_Achievement.ToString();
         // SetAchievement only changes Steam's local copy; StoreStats is what sends it, so it is
         // called only when the set succeeded.
-        bool storeOnOrOff = SteamUserStats.SetAchievement(achievementString);
+        bool bSuccess = SteamUserStats.SetAchievement(achievementString);
         // Re-reading from Steam updates m_bAchieved so the same entry is skipped on the next pass.
         GetAchievement(achievement, achievementValue);
 
-        if (storeOnOrOff)
+        if (bSuccess)
         {
             m_bStoreStats = true;
             StoreStats();
@@ -1381,10 +1381,10 @@ public class SteamUserStatsTest : MonoBehaviour
         }
             
         string achievementString = achievement.e_Achievement.ToString();
-        bool storeOnOrOff = SteamUserStats.SetAchievement(achievementString);
+        bool bSuccess = SteamUserStats.SetAchievement(achievementString);
         GetAchievement(achievement, achievement.m_bAchieved);
 
-        if (storeOnOrOff)
+        if (bSuccess)
         {
             m_bStoreStats = true;
             StoreStats();
@@ -1400,7 +1400,7 @@ public class SteamUserStatsTest : MonoBehaviour
     /// The float and bool arguments are not read; both overloads refresh the flag from Steam and
     /// then store.
     /// </summary>
-    public void GetAchievement(Achievement achievement, float outVariable)
+    public void GetAchievement(Achievement achievement, float achievementValue)
     {
         string achievementString = achievement.e_Achievement.ToString();
         SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
@@ -1408,7 +1408,7 @@ public class SteamUserStatsTest : MonoBehaviour
         StoreStats();
     }
 
-    public void GetAchievement(Achievement achievement, bool outVariable)
+    public void GetAchievement(Achievement achievement, bool achieved)
     {
         string achievementString = achievement.e_Achievement.ToString();
         SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
@@ -1597,13 +1597,13 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             uint ImageWidth;
             uint ImageHeight;
-            bool bool1 = Steamworks.SteamUtils.GetImageSize(iIcon, out ImageWidth, out ImageHeight);
-            if (bool1 && ImageWidth > 0 && ImageHeight > 0)
+            bool bSuccess = Steamworks.SteamUtils.GetImageSize(iIcon, out ImageWidth, out ImageHeight);
+            if (bSuccess && ImageWidth > 0 && ImageHeight > 0)
             {
                 // RGBA uses 4 bytes per pixel: a 64 by 64 icon needs 16384 bytes.
                 byte[] Image = new byte[ImageWidth * ImageHeight * 4];
-                bool1 = Steamworks.SteamUtils.GetImageRGBA(iIcon, Image, (int)(ImageWidth * ImageHeight * 4));
-                if (bool1)
+                bSuccess = Steamworks.SteamUtils.GetImageRGBA(iIcon, Image, (int)(ImageWidth * ImageHeight * 4));
+                if (bSuccess)
                 {
                     // The last argument marks the texture linear, so icon colors are not treated
                     // as sRGB.
@@ -1684,13 +1684,13 @@ public class SteamUserStatsTest : MonoBehaviour
         LeaderboardFindResult.Set(findLeaderboard);
     }
 
-    private void UploadLeaderboardScore(float variable)
+    private void UploadLeaderboardScore(float score)
     {
         int[] details = new int[1];
 
         SteamAPICall_t leaderboardScoreUploaded = SteamUserStats.UploadLeaderboardScore(m_SteamLeaderboard,
             ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest,
-            (int)variable,
+            (int)score,
             details, 0);
 
         LeaderboardScoreUploaded.Set(leaderboardScoreUploaded);
@@ -1768,8 +1768,8 @@ public class SteamUserStatsTest : MonoBehaviour
                     // GetAchievement writes straight into each entry's m_bAchieved, so after this
                     // loop the local flags mirror Steam and CheckForAchievements stops
                     // re-unlocking what is already set.
-                    bool storeOnOrOff = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
-                    if (storeOnOrOff)
+                    bool bSuccess = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
+                    if (bSuccess)
                     {
                         // The display name replaces strName only when the lookup succeeded;
                         // otherwise strName keeps the enum name given by the constructor.
@@ -1817,8 +1817,8 @@ public class SteamUserStatsTest : MonoBehaviour
                 // load achievements
                 foreach (Achievement achievement in m_Achievements)
                 {
-                    bool storeOnOrOff = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
-                    if (storeOnOrOff)
+                    bool bSuccess = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
+                    if (bSuccess)
                     {
                         achievement.strName = SteamUserStats.GetAchievementDisplayAttribute(achievement.e_Achievement.ToString(), "name");
                     }
