@@ -349,9 +349,9 @@ public class AchievementManager : MonoBehaviour
     /// Submits progress 1f to the social wrapper and the matching Google Play achievement. A
     /// threshold with no case only reaches the social wrapper.
     /// </summary>
-    void HandleLevelsPlayedAchievement(int levelsUnlocked, int numberOfLevelsForUnlock)
+    void HandleLevelsPlayedAchievement(int levelsPlayed, int numberOfLevelsForUnlock)
     {
-        if (levelsUnlocked >= numberOfLevelsForUnlock)
+        if (levelsPlayed >= numberOfLevelsForUnlock)
         {
             iO.Social.SubmitAchievementProgress(string.Format("iO.achPlay{0}Levels", numberOfLevelsForUnlock), 1f);
 
