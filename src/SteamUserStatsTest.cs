@@ -1362,11 +1362,11 @@ public class SteamUserStatsTest : MonoBehaviour
         string achievementString = achievement.e_Achievement.ToString();
         // SetAchievement only changes Steam's local copy; StoreStats is what sends it, so it is
         // called only when the set succeeded.
-        bool storeOnOrOff = SteamUserStats.SetAchievement(achievementString);
+        bool bSuccess = SteamUserStats.SetAchievement(achievementString);
         // Re-reading from Steam updates m_bAchieved so the same entry is skipped on the next pass.
         GetAchievement(achievement, achievementValue);
 
-        if (storeOnOrOff)
+        if (bSuccess)
         {
             m_bStoreStats = true;
             StoreStats();
@@ -1381,10 +1381,10 @@ public class SteamUserStatsTest : MonoBehaviour
         }
             
         string achievementString = achievement.e_Achievement.ToString();
-        bool storeOnOrOff = SteamUserStats.SetAchievement(achievementString);
+        bool bSuccess = SteamUserStats.SetAchievement(achievementString);
         GetAchievement(achievement, achievement.m_bAchieved);
 
-        if (storeOnOrOff)
+        if (bSuccess)
         {
             m_bStoreStats = true;
             StoreStats();
@@ -1393,37 +1393,37 @@ public class SteamUserStatsTest : MonoBehaviour
 
     public void SetAchievement(string achievement)
     {
-        bool storeOnOrOff = SteamUserStats.SetAchievement(achievement);
+        SteamUserStats.SetAchievement(achievement);
     }
 
     /// <summary>
     /// The float and bool arguments are not read; both overloads refresh the flag from Steam and
     /// then store.
     /// </summary>
-    public void GetAchievement(Achievement achievement, float outVariable)
+    public void GetAchievement(Achievement achievement, float achievementValue)
     {
         string achievementString = achievement.e_Achievement.ToString();
-        bool storeOnOrOff = SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
+        SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
 
         StoreStats();
     }
 
-    public void GetAchievement(Achievement achievement, bool outVariable)
+    public void GetAchievement(Achievement achievement, bool achieved)
     {
         string achievementString = achievement.e_Achievement.ToString();
-        bool storeOnOrOff = SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
+        SteamUserStats.GetAchievement(achievementString, out achievement.m_bAchieved);
 
         StoreStats();
     }
 
     public void StoreStats()
     {
-        bool storeOnOrOff = SteamUserStats.StoreStats();
+        SteamUserStats.StoreStats();
     }
 
     public void RequestCurrentStats()
     {
-        bool storeOnOrOff = SteamUserStats.RequestCurrentStats();
+        SteamUserStats.RequestCurrentStats();
     }
 
     /// <summary>
@@ -1448,37 +1448,37 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             case StatEnum.NumGames:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed);
                     break;
                 }
             case StatEnum.TotalMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals);
                     break;
                 }
             case StatEnum.TotalGoldMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals);
                     break;
                 }
             case StatEnum.TotalSilverMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals);
                     break;
                 }
             case StatEnum.TotalBronzeMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals);
                     break;
                 }
             case StatEnum.TimesExpanded:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded);
                     break;
                 }
             case StatEnum.TimesShrunk:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk);
                     break;
                 }
             default:
@@ -1494,37 +1494,37 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             case StatEnum.NumGames:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalGamesPlayed);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalGamesPlayed);
                     break;
                 }
             case StatEnum.TotalMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTotalMedals);
                     break;
                 }
             case StatEnum.TotalGoldMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberGoldMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberGoldMedals);
                     break;
                 }
             case StatEnum.TotalSilverMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberSilverMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberSilverMedals);
                     break;
                 }
             case StatEnum.TotalBronzeMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberBronzeMedals);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nNumberBronzeMedals);
                     break;
                 }
             case StatEnum.TimesExpanded:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesExpanded);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesExpanded);
                     break;
                 }
             case StatEnum.TimesShrunk:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesShrunk);
+                    SteamUserStats.SetStat(stat.API_Name.ToString(), m_nTimesShrunk);
                     break;
                 }
             default:
@@ -1544,37 +1544,37 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             case StatEnum.NumGames:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalGamesPlayed + 1);
                     break;
                 }
             case StatEnum.TotalMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTotalMedals + 1);
                     break;
                 }
             case StatEnum.TotalGoldMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberGoldMedals + 1);
                     break;
                 }
             case StatEnum.TotalSilverMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberSilverMedals + 1);
                     break;
                 }
             case StatEnum.TotalBronzeMedals:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nNumberBronzeMedals + 1);
                     break;
                 }
             case StatEnum.TimesExpanded:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesExpanded + 1);
                     break;
                 }
             case StatEnum.TimesShrunk:
                 {
-                    bool storeOnOrOff = SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk + 1);
+                    SteamUserStats.SetStat(statEnum.ToString(), m_nTimesShrunk + 1);
                     break;
                 }
             default:
@@ -1586,7 +1586,7 @@ public class SteamUserStatsTest : MonoBehaviour
 
     public void ClearAchievement(string achievement)
     {
-        bool storeOnOrOff = SteamUserStats.ClearAchievement(achievement);
+        SteamUserStats.ClearAchievement(achievement);
     }
 
     // Achievement Icon
@@ -1597,13 +1597,13 @@ public class SteamUserStatsTest : MonoBehaviour
         {
             uint ImageWidth;
             uint ImageHeight;
-            bool bool1 = Steamworks.SteamUtils.GetImageSize(iIcon, out ImageWidth, out ImageHeight);
-            if (bool1 && ImageWidth > 0 && ImageHeight > 0)
+            bool bSuccess = Steamworks.SteamUtils.GetImageSize(iIcon, out ImageWidth, out ImageHeight);
+            if (bSuccess && ImageWidth > 0 && ImageHeight > 0)
             {
                 // RGBA uses 4 bytes per pixel: a 64 by 64 icon needs 16384 bytes.
                 byte[] Image = new byte[ImageWidth * ImageHeight * 4];
-                bool1 = Steamworks.SteamUtils.GetImageRGBA(iIcon, Image, (int)(ImageWidth * ImageHeight * 4));
-                if (bool1)
+                bSuccess = Steamworks.SteamUtils.GetImageRGBA(iIcon, Image, (int)(ImageWidth * ImageHeight * 4));
+                if (bSuccess)
                 {
                     // The last argument marks the texture linear, so icon colors are not treated
                     // as sRGB.
@@ -1618,7 +1618,7 @@ public class SteamUserStatsTest : MonoBehaviour
     // AchievementProgress Stuff
     public void GetAchievementProgress(string achievement, uint currentProgress, uint maxProgress)
     {
-        bool storeOnOrOff = SteamUserStats.IndicateAchievementProgress(achievement, currentProgress, maxProgress);
+        SteamUserStats.IndicateAchievementProgress(achievement, currentProgress, maxProgress);
     }
 
     public void GetAchievementProgress(string achievement, float currentProgress, float maxProgress)
@@ -1627,13 +1627,13 @@ public class SteamUserStatsTest : MonoBehaviour
         uint currentProgressInt = (uint)currentProgress;
         uint maxProgressInt = (uint)maxProgress;
 
-        bool storeOnOrOff = SteamUserStats.IndicateAchievementProgress(achievement, currentProgressInt, maxProgressInt);
+        SteamUserStats.IndicateAchievementProgress(achievement, currentProgressInt, maxProgressInt);
     }
 
     public void ResetAllStats()
     {
         // Passing false keeps the achievements; ClearAll clears those one by one.
-        bool storeOnOrOff = SteamUserStats.ResetAllStats(false);
+        SteamUserStats.ResetAllStats(false);
     }
 
     public void PrepPostToLeaderboard(string leaderboardName, float value)
@@ -1684,13 +1684,13 @@ public class SteamUserStatsTest : MonoBehaviour
         LeaderboardFindResult.Set(findLeaderboard);
     }
 
-    private void UploadLeaderboardScore(float variable)
+    private void UploadLeaderboardScore(float score)
     {
         int[] details = new int[1];
 
         SteamAPICall_t leaderboardScoreUploaded = SteamUserStats.UploadLeaderboardScore(m_SteamLeaderboard,
             ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest,
-            (int)variable,
+            (int)score,
             details, 0);
 
         LeaderboardScoreUploaded.Set(leaderboardScoreUploaded);
@@ -1716,7 +1716,7 @@ public class SteamUserStatsTest : MonoBehaviour
     {
         LeaderboardEntry_t received;
         // Reads only entry 0 of the last download, with no detail data.
-        bool temp = SteamUserStats.GetDownloadedLeaderboardEntry(m_SteamLeaderboardEntries, 0, out received, null, 0);
+        SteamUserStats.GetDownloadedLeaderboardEntry(m_SteamLeaderboardEntries, 0, out received, null, 0);
         // Use LeaderboardEntry_t to print the results on-screen or use the data in-game
     }
 
@@ -1768,8 +1768,8 @@ public class SteamUserStatsTest : MonoBehaviour
                     // GetAchievement writes straight into each entry's m_bAchieved, so after this
                     // loop the local flags mirror Steam and CheckForAchievements stops
                     // re-unlocking what is already set.
-                    bool storeOnOrOff = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
-                    if (storeOnOrOff)
+                    bool bSuccess = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
+                    if (bSuccess)
                     {
                         // The display name replaces strName only when the lookup succeeded;
                         // otherwise strName keeps the enum name given by the constructor.
@@ -1817,8 +1817,8 @@ public class SteamUserStatsTest : MonoBehaviour
                 // load achievements
                 foreach (Achievement achievement in m_Achievements)
                 {
-                    bool storeOnOrOff = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
-                    if (storeOnOrOff)
+                    bool bSuccess = SteamUserStats.GetAchievement(achievement.e_Achievement.ToString(), out achievement.m_bAchieved);
+                    if (bSuccess)
                     {
                         achievement.strName = SteamUserStats.GetAchievementDisplayAttribute(achievement.e_Achievement.ToString(), "name");
                     }
